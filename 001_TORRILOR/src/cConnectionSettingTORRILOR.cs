@@ -1,0 +1,86 @@
+namespace TORRILOR
+{
+    using System;
+
+    /// <summary>
+    /// Wraps a cConnectionSetting that may be null; the public members check IsValid first, so an
+    /// invalid wrapper gives "" from ToString, false from Equals and an invalid copy.
+    /// </summary>
+    public class cConnectionSettingTORRILOR
+    {
+        internal FalconAccess.Connection.cConnectionSetting m_setting;
+
+        internal cConnectionSettingTORRILOR(FalconAccess.Connection.cConnectionSetting setting)
+        {
+            m_setting = setting;
+        }
+
+        internal cConnectionSettingTORRILOR(string name, string guid, string parameters, string flags)
+        {
+            // An unparsable or null identifier becomes the all-zero Guid and bad flags become 0,
+            // so building from stored text never throws.
+            Guid device;
+            try
+            {
+                device = new Guid(guid);
+            }
+            catch
+            {
+                device = new Guid();
+            }
+            int args;
+            try
+            {
+                args = Convert.ToInt32(flags);
+            }
+            catch
+            {
+                args = 0;
+            }
+            m_setting = new FalconAccess.Connection.cConnectionSetting(name, device, parameters, args);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (IsValid() && obj != null)
+            {
+                // Only the exact type is unwrapped; subclasses and other objects go straight to
+                // the wrapped setting's Equals.
+                if (object.ReferenceEquals(obj.GetType(), GetType()))
+                {
+                    return m_setting.Equals((object) ((cConnectionSettingTORRILOR) obj).m_setting);
+                }
+                return m_setting.Equals(obj);
+            }
+            return false;
+        }
+
+        public cConnectionSettingTORRILOR GetCopy()
+        {
+            if (IsValid())
+            {
+                return new cConnectionSettingTORRILOR(m_setting.GetCopy());
+            }
+            return new cConnectionSettingTORRILOR(null);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public bool IsValid()
+        {
+            return (((object) m_setting != null) && m_setting.IsValid());
+        }
+
+        public override string ToString()
+        {
+            if (IsValid())
+            {
+                return m_setting.ToString();
+            }
+            return "";
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SupportLibrary.Delegates
+{
+    /// <summary>
+    /// Callback with no arguments and no return value.
+    /// </summary>
+    public delegate void dVoidMethod();
+}
