@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading;
 using System.IO;
 using SupportLibrary;
+using Delegates = SupportLibrary.Delegates;
 using SupportLibrary.LanguageHandler;
 using SupportLibrary.Time;
 using SupportLibrary.Enum;
@@ -152,8 +153,8 @@ namespace TORRILOR
                 m_demo_device.m_firmware_version = 16;
                 m_demo_device.m_ecu_class = 0x0100;
                 m_demo_device.m_ecu_version = 0x0100;
-                m_demo_device.m_handshake_property = new cFalconAccess.cPropertyInfo(-1, 201, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 1);
-                m_demo_device.m_configuration_property = new cFalconAccess.cPropertyInfo(-1, 202, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 9);
+                m_demo_device.m_handshake_property = new cFalconAccess.cPropertyInfo(-1, 201, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 1);
+                m_demo_device.m_configuration_property = new cFalconAccess.cPropertyInfo(-1, 202, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 9);
                 m_demo_device.m_info_manufacturer_name = "DRAVEVIO";
                 m_demo_device.m_info_device_name = "DG/Sx.xx Demo";
                 m_demo_device.m_info_num_outputs_supported = 1;
@@ -2358,7 +2359,7 @@ namespace TORRILOR
                 {
                     //
                     if (HandleConnectionProgressAbort()) { return; }
-                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, i, 1, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_INT, 1, 1);
+                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, i, 1, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_INT, 1, 1);
                     if (cFalconAccess.AccessProperty(l_request))
                     {
                         //
@@ -2427,7 +2428,7 @@ namespace TORRILOR
                 if (HandleConnectionProgressAbort()) { return; }
                 if (pi_handshake > -1)
                 {
-                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, pi_handshake, 12, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_INT, 1, 1);
+                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, pi_handshake, 12, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_INT, 1, 1);
                     if (cFalconAccess.AccessProperty(l_request))
                     {
                         //
@@ -2455,7 +2456,7 @@ namespace TORRILOR
                 if (HandleConnectionProgressAbort()) { return; }
                 if (pi_configuration > -1)
                 {
-                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, pi_configuration, 13, cEIBAInteropWrapper.ePropertyDataType.PDT_GENERIC_03, 1, 1);
+                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, pi_configuration, 13, cEIBAInteropWrapper.ePropertyDataType.GENERIC_03, 1, 1);
                     if (cFalconAccess.AccessProperty(l_request))
                     {
                         //
@@ -2488,7 +2489,7 @@ namespace TORRILOR
                 if (HandleConnectionProgressAbort()) { return; }
                 if (pi_extended_configuration > -1)
                 {
-                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, pi_extended_configuration, 9, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 9);
+                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, pi_extended_configuration, 9, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 9);
                     if (cFalconAccess.AccessProperty(l_request))
                     {
                         //
@@ -2613,7 +2614,7 @@ namespace TORRILOR
                     m_gateway.m_device.m_handshake_property = new cFalconAccess.cPropertyInfo(
                         pi_device_controller,
                         handshake_property_id,
-                        cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR,
+                        cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR,
                         handshake_property_start_index,
                         handshake_property_size);
 
@@ -2627,7 +2628,7 @@ namespace TORRILOR
                     m_gateway.m_device.m_configuration_property = new cFalconAccess.cPropertyInfo(
                         pi_device_controller,
                         configuration_property_id,
-                        cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR,
+                        cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR,
                         configuration_property_start_index,
                         configuration_property_size);
 
@@ -2641,7 +2642,7 @@ namespace TORRILOR
                     m_gateway.m_device.m_extended_configuration_property = new cFalconAccess.cPropertyInfo(
                         pi_device_controller,
                         handshake_property_id,
-                        cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR,
+                        cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR,
                         handshake_property_start_index,
                         handshake_property_size + configuration_property_size);
                     }
@@ -2972,7 +2973,7 @@ namespace TORRILOR
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
                                     //
-                                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property.m_object_index, 203 + cnt_group, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 40);
+                                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property.m_object_index, 203 + cnt_group, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 40);
                                     if (cFalconAccess.AccessProperty(l_request))
                                     {
                                         //
@@ -3029,7 +3030,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property.m_object_index, 219, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 1);
+                                    cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property.m_object_index, 219, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 1);
                                     if (cFalconAccess.AccessProperty(l_request))
                                     {
                                         //
@@ -3346,7 +3347,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property.m_object_index, 220, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 1);
+                                cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property.m_object_index, 220, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 1);
                                 if (cFalconAccess.AccessProperty(l_request))
                                 {
                                     //
@@ -3526,7 +3527,7 @@ namespace TORRILOR
         private static volatile bool m_access_thread_active = false;
         private static object m_queue_access_lock = new object();
         private static object m_current_access_lock = new object();
-        private static cFalconAccess.cPropertyInfo m_property_info = new cFalconAccess.cPropertyInfo(0, 0, cEIBAInteropWrapper.ePropertyDataType.PDT_UNSIGNED_CHAR, 1, 1);
+        private static cFalconAccess.cPropertyInfo m_property_info = new cFalconAccess.cPropertyInfo(0, 0, cEIBAInteropWrapper.ePropertyDataType.UNSIGNED_CHAR, 1, 1);
 
         //
         internal static void AddAccess(cTORRILORAccess access, eAccessPriority priority)
@@ -3649,21 +3650,21 @@ namespace TORRILOR
                                 // wait of 0 means no pause at all. While the high queue holds
                                 // items and its wait has not elapsed, mid and low items are not
                                 // taken either, because of the else-if chain.
-                                if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_current_access_started_time) >= m_high_priority_wait || m_high_priority_wait == 0)
+                                if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_current_access_started_time) >= m_high_priority_wait || m_high_priority_wait == 0)
                                 {
                                     m_current_access = m_high_priority_access_queue.Dequeue();
                                 }
                             }
                             else if (m_mid_priority_access_queue.Count > 0)
                             {
-                                if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_current_access_started_time) >= m_medium_priority_wait || m_medium_priority_wait == 0)
+                                if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_current_access_started_time) >= m_medium_priority_wait || m_medium_priority_wait == 0)
                                 {
                                     m_current_access = m_mid_priority_access_queue.Dequeue();
                                 }
                             }
                             else if (m_low_priority_access_queue.Count > 0)
                             {
-                                if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_current_access_started_time) >= m_low_priority_wait || m_low_priority_wait == 0)
+                                if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_current_access_started_time) >= m_low_priority_wait || m_low_priority_wait == 0)
                                 {
                                     m_current_access = m_low_priority_access_queue.Dequeue();
                                 }
@@ -3686,7 +3687,7 @@ namespace TORRILOR
                 if (m_current_access != null && !m_connection_progress_active)
                 {
                     //
-                    l_current_access_started_time = cTime.GetNow(cTime.eDeltaFormat.MILLISECONDS);
+                    l_current_access_started_time = cTime.GetNow(cTime.eDeltaFormat.MILLISECOND);
                     bool l_access_result = false;
 
                     // try to access TORRILOR
@@ -3823,7 +3824,7 @@ namespace TORRILOR
                         cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_property_info);
                         //
                         bool l_waiting = true;
-                        long l_start_ticks = cTime.GetNow(cTime.eDeltaFormat.MILLISECONDS);
+                        long l_start_ticks = cTime.GetNow(cTime.eDeltaFormat.MILLISECOND);
                         while (l_waiting)
                         {
                             //
@@ -3920,7 +3921,7 @@ namespace TORRILOR
                                 }
                                 else if (value == 0x7D)
                                 {
-                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_start_ticks) > ENDLESS_POLL_TIMEOUT)
+                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_start_ticks) > ENDLESS_POLL_TIMEOUT)
                                     {
                                         cLogConsole.Output(string.Concat("Timeout (long). ", access.ToString("command"), " / expected: ", access.ToString("expected")));
                                         l_waiting = false;
@@ -3932,7 +3933,7 @@ namespace TORRILOR
                                     // Any other value, such as COMMAND_WIP, COMMAND_IDLE or a
                                     // reply that does not match, keeps polling until
                                     // m_poll_timeout has elapsed since the first poll.
-                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_start_ticks) > m_poll_timeout)
+                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_start_ticks) > m_poll_timeout)
                                     {
                                         cLogConsole.Output(string.Concat("Timeout (short). ", access.ToString("command"), " / expected: ", access.ToString("expected")));
                                         l_waiting = false;
@@ -4004,7 +4005,7 @@ namespace TORRILOR
                         cFalconAccess.cPropertyRequest l_request = cFalconAccess.cPropertyRequest.GetReadRequest(null, null, null, m_gateway.m_device.m_handshake_property);
                         //
                         bool l_waiting = true;
-                        long l_start_ticks = cTime.GetNow(cTime.eDeltaFormat.MILLISECONDS);
+                        long l_start_ticks = cTime.GetNow(cTime.eDeltaFormat.MILLISECOND);
                         while (l_waiting)
                         {
                             //
@@ -4045,7 +4046,7 @@ namespace TORRILOR
                                 }
                                 else if (value == 0x7D)
                                 {
-                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_start_ticks) > ENDLESS_POLL_TIMEOUT)
+                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_start_ticks) > ENDLESS_POLL_TIMEOUT)
                                     {
                                         cLogConsole.Output(string.Concat("Timeout (long). ", access.ToString("command"), " / expected: ", access.ToString("expected")));
                                         l_waiting = false;
@@ -4054,7 +4055,7 @@ namespace TORRILOR
                                 }
                                 else
                                 {
-                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECONDS, l_start_ticks) > m_poll_timeout)
+                                    if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_start_ticks) > m_poll_timeout)
                                     {
                                         cLogConsole.Output(string.Concat("Timeout (short). ", access.ToString("command"), " / expected: ", access.ToString("expected")));
                                         l_waiting = false;

@@ -395,6 +395,7 @@ namespace FalconAccess
                     }
 
                 case cEIBAInteropWrapper.ePropertyDataType.CHAR_BLOCK:
+                case cEIBAInteropWrapper.ePropertyDataType.GENERIC_03:
                     if (num_elements < 1)
                     {
                         return null;

@@ -1,5 +1,4 @@
 using SupportLibrary.Numbers;
-using SupportLibrary.Timing;
 using FalconAccess;
 
 namespace TORRILOR.Gateway

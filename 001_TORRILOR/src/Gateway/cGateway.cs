@@ -506,7 +506,7 @@ namespace TORRILOR.Gateway
                                                 trigger = true;
                                                 if (value)
                                                 {
-                                                    output.AddToGroup(ballast.m_number, group.m_number);
+                                                    output.AddToGroup(ballast.m_number, group.m_number, null);
                                                 }
                                                 else
                                                 {
@@ -1394,7 +1394,7 @@ namespace TORRILOR.Gateway
                     data[1] = (byte)ballast_number_1;
                     data[2] = (byte)ballast_number_2;
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SWAP_ADDRESSES, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SWITCH_ADDRESS, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -1450,7 +1450,7 @@ namespace TORRILOR.Gateway
                             data[6] = (byte)ballast.m_number; // ballast address
                             data[7] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SELECT_CHANNELS, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DOUBLE_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                         else if (selected_ballast_old > -1 && selected_ballast_old < output.m_ballast_list.Count)
@@ -1468,7 +1468,7 @@ namespace TORRILOR.Gateway
                             data[6] = (byte)ballast.m_number; // ballast address
                             data[7] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SELECT_CHANNELS, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DOUBLE_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                         else if (selected_group_old > -1 && selected_group_old < output.m_group_list.Count)
@@ -1486,7 +1486,7 @@ namespace TORRILOR.Gateway
                             data[6] = (byte)ballast.m_number; // ballast address
                             data[7] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SELECT_CHANNELS, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DOUBLE_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                         else
@@ -1498,7 +1498,7 @@ namespace TORRILOR.Gateway
                             data[2] = (byte)ballast.m_number; // ballast address
                             data[3] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                     }
@@ -1510,7 +1510,7 @@ namespace TORRILOR.Gateway
                         data[1] = (byte)output.m_number; // output
                         data[3] = AsDALI(unselect_value); // unselect_value
 
-                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                         cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                     }
                     return true;
@@ -1543,7 +1543,7 @@ namespace TORRILOR.Gateway
                     data[1] = (byte)output.m_number; // output
                     data[3] = AsDALI(unselect_value); // unselect_value
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -1581,7 +1581,7 @@ namespace TORRILOR.Gateway
                     data[0] = 0xCB;
                     data[3] = AsDALI(unselect_value); // unselect_value
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                 }
                 else
@@ -1594,7 +1594,7 @@ namespace TORRILOR.Gateway
                         data[1] = (byte)output.m_number; // output
                         data[3] = AsDALI(unselect_value); // unselect_value
 
-                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                         cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                     }
                 }
@@ -1638,7 +1638,7 @@ namespace TORRILOR.Gateway
                 data[1] = (byte)output.m_number; // output
                 data[3] = 1; // mode "add mode" (or "config_mode")
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
             }
             return true;
@@ -1684,7 +1684,7 @@ namespace TORRILOR.Gateway
                             data[6] = (byte)group.m_number; // group address
                             data[7] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SELECT_CHANNELS, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DOUBLE_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                         else if (selected_ballast_old > -1 && selected_ballast_old < output.m_ballast_list.Count)
@@ -1702,7 +1702,7 @@ namespace TORRILOR.Gateway
                             data[6] = (byte)group.m_number; // group address
                             data[7] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SELECT_CHANNELS, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DOUBLE_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                         else if (selected_group_old > -1 && selected_group_old < output.m_group_list.Count)
@@ -1720,7 +1720,7 @@ namespace TORRILOR.Gateway
                             data[6] = (byte)group.m_number; // group address
                             data[7] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SELECT_CHANNELS, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DOUBLE_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                         else
@@ -1732,7 +1732,7 @@ namespace TORRILOR.Gateway
                             data[2] = (byte)group.m_number; // group address
                             data[3] = AsDALI(select_value); // select_value
 
-                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                            cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                             cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                         }
                     }
@@ -1744,7 +1744,7 @@ namespace TORRILOR.Gateway
                         data[1] = (byte)output.m_number; // output
                         data[3] = AsDALI(unselect_value); // unselect_value
 
-                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                         cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                     }
                     return true;
@@ -1783,7 +1783,7 @@ namespace TORRILOR.Gateway
                 data[1] = (byte)output.m_number; // output
                 data[3] = tmp; // solve mode (0: brightest, 1: use ballast settings)
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
             }
             return true;
@@ -1815,7 +1815,7 @@ namespace TORRILOR.Gateway
                     data[2] = (byte)ballast_number;
                     data[3] = (byte)group_number;
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_GROUP_MEMBERSHIP, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.ADD_GROUP, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -1848,7 +1848,7 @@ namespace TORRILOR.Gateway
                     data[2] = (byte)ballast_number;
                     data[3] = (byte)group_number;
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REMOVE_GROUP_MEMBERSHIP, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REMOVE_GROUP, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -1996,7 +1996,7 @@ namespace TORRILOR.Gateway
                     data[2] = (byte)group_number; // group_number
                     data[3] = tmp; // active
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -2085,7 +2085,7 @@ namespace TORRILOR.Gateway
                     data[2] = (byte)group_number; // group_number
                     data[3] = tmp; // active
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -2167,7 +2167,7 @@ namespace TORRILOR.Gateway
                         data[3] = AsDALI(value); // value
                         data[4] = tmp; // switching
 
-                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                         cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                     }
                     else
@@ -2178,7 +2178,7 @@ namespace TORRILOR.Gateway
                         data[2] = (byte)group_number; // group_number
                         data[3] = AsDALI(value); // value
 
-                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                        cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                         cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
                     }
 
@@ -2227,7 +2227,7 @@ namespace TORRILOR.Gateway
                 data[1] = AsDALI(unselect_value); // unselect_value
                 data[2] = (byte)value;
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.DIMMING_BEHAVIOUR_LEVEL, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SET_DIMMING_MODE, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
             }
             return true;
@@ -2290,7 +2290,7 @@ namespace TORRILOR.Gateway
                     data[2] = (byte)regler_number; // group_number
                     data[3] = tmp; // active
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -2383,7 +2383,7 @@ namespace TORRILOR.Gateway
                 // code decoded in REGLER_STATUS (0 = -100 up to 10 = +100).
                 data[3] = (byte)slave_offset; // Slave Offsets
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2423,7 +2423,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)regler_number; // group_number
                 data[3] = tmp; // release
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 // Queued at MID priority, unlike the other controller commands.
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.MID);
 
@@ -2462,7 +2462,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)regler_number; // group_number
                 data[3] = 1; // light calibration
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2498,7 +2498,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)regler_number; // group_number
                 data[3] = 1; // daylight calibration
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2543,7 +2543,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)regler_number; // group_number
                 data[3] = target_value; // target_value
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2588,7 +2588,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)regler_number; // group_number
                 data[3] = daylight_compensation_factor; // value
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2616,7 +2616,7 @@ namespace TORRILOR.Gateway
                 data[0] = 0xF1;
                 data[1] = (byte)output.m_number; // output
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2663,7 +2663,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)ballast_number; // ballast_number
                 data[3] = (byte)test_type; // value
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2699,7 +2699,7 @@ namespace TORRILOR.Gateway
                 data[2] = (byte)ballast_number; // ballast_number
                 data[3] = emergency_level; // value
 
-                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                 cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                 return true;
@@ -2742,7 +2742,7 @@ namespace TORRILOR.Gateway
                     data[2] = (byte)ballast_number; // ballast_number
                     data[3] = tmp; // reset_type (0: config reset, 1: complete reset)
 
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.EXECUTE_COMMAND, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
                     cTORRILOR.AddAccess(access, cTORRILOR.eAccessPriority.HIGH);
 
                     return true;
@@ -2881,20 +2881,20 @@ namespace TORRILOR.Gateway
             }
             byte[] data = new byte[1];
             data[0] = (byte)output.m_number;
-            cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.USED_ADDRESSES, data, 0, token);
+            cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_USED_ADDRESSES, data, 0, token);
 
             data = new byte[1];
             data[0] = (byte)output.m_number;
             // Do not request slaves on, can produce dimmers flash.
-            cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SLAVE_ON_OFF, data, 0, token);
+            cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_ON_OFF, data, 0, token);
 
             data = new byte[1];
             data[0] = (byte)output.m_number;
-            cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.LAMP_FAILURES, data, 0, token);
+            cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LAMP_FAILURES, data, 0, token);
 
             data = new byte[1];
             data[0] = (byte)output.m_number;
-            cTORRILOR.cTORRILORAccess access4 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SLAVE_FAILURES, data, 0, token);
+            cTORRILOR.cTORRILORAccess access4 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_FAILURES, data, 0, token);
 
             cTORRILOR.AddAccess(access1, priority);
             cTORRILOR.AddAccess(access3, priority);
@@ -2905,7 +2905,7 @@ namespace TORRILOR.Gateway
                 cTORRILOR.cTORRILORAccess access5;
                 data = new byte[1];
                 data[0] = (byte)output.m_number;
-                access5 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.SLAVE_PERCENTAGE_VALUE, data, 0, token);
+                access5 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_ON_OFF, data, 0, token);
 
                 cTORRILOR.AddAccess(access5, priority);
             }

@@ -66,7 +66,7 @@ namespace FalconAccess.EIBAInteropWrapper {
         /// Driver-neutral names for property data types; UNDEFINED and any other value map to
         /// PT_UNDEFINED.
         /// </summary>
-        public enum ePropertyDataType {UNSIGNED_CHAR, UNSIGNED_INT, CHAR_BLOCK, SHORT_CHAR_BLOCK, UNDEFINED};
+        public enum ePropertyDataType {UNSIGNED_CHAR, UNSIGNED_INT, CHAR_BLOCK, SHORT_CHAR_BLOCK, GENERIC_03, UNDEFINED};
         #endregion
 
         #region ConnectionManager
@@ -265,6 +265,8 @@ namespace FalconAccess.EIBAInteropWrapper {
                     return SupportLibrary.Enum.cEnum.GetEnum(m_EibPropertyDataType, "PT_CHAR_BLOCK");
                 case ePropertyDataType.SHORT_CHAR_BLOCK:
                     return SupportLibrary.Enum.cEnum.GetEnum(m_EibPropertyDataType, "PT_SHORT_CHAR_BLOCK");
+                case ePropertyDataType.GENERIC_03:
+                    return SupportLibrary.Enum.cEnum.GetEnum(m_EibPropertyDataType, "PT_GENERIC_03");
                 default:
                     return SupportLibrary.Enum.cEnum.GetEnum(m_EibPropertyDataType, "PT_UNDEFINED");
             }

@@ -205,7 +205,7 @@ namespace SupportLibrary.AsyncCall
             return new cAsyncCall(method, arg);
         }
 
-        public static cAsyncCall BeginInvoke(dVoidMethodObjectArray method, object[] arg_array)
+        public static cAsyncCall BeginInvoke(dVoidMethodObjectArray method, params object[] arg_array)
         {
             return new cAsyncCall(method, arg_array);
         }

@@ -85,6 +85,11 @@ namespace SupportLibrary.Enum
             return false;
         }
 
+        static public object GetEnum(Type t, string value)
+        {
+            return GetEnum(t, value, false);
+        }
+
         static public object GetEnum(Type t, string value, bool ignore_case)
         {
             if (IsFromEnum(t, value, ignore_case))
