@@ -1744,22 +1744,22 @@ namespace Config_Tool
             {
                 switch (dc)
                 {
-                    case cEIBDevice.eDeviceClass.UNMODIFIED:
+                    case cEIBDevice.eDeviceClass.GATEWAY:
                         {
                             return cLanguageHandler.GetLanguageItem("PROPERTY_GRID_ITEM_TXT_6");
                         }
 
-                    case cEIBDevice.eDeviceClass.GROUPLEVELENABLED:
+                    case cEIBDevice.eDeviceClass.GROUP_GATEWAY:
                         {
                             return cLanguageHandler.GetLanguageItem("PROPERTY_GRID_ITEM_TXT_7");
                         }
 
-                    case cEIBDevice.eDeviceClass.LIGHTCONTROLLING:
+                    case cEIBDevice.eDeviceClass.LIGHTCONTROL_GATEWAY:
                         {
                             return cLanguageHandler.GetLanguageItem("PROPERTY_GRID_ITEM_TXT_8");
                         }
 
-                    case cEIBDevice.eDeviceClass.EMERGENCYLIGHTING:
+                    case cEIBDevice.eDeviceClass.EMERGENCY_LIGHT_GATEWAY:
                         {
                             return cLanguageHandler.GetLanguageItem("PROPERTY_GRID_ITEM_TXT_9");
                         }
@@ -1771,28 +1771,28 @@ namespace Config_Tool
             // get gateway class type
             public static cEIBDevice.eDeviceClass GetItem(string value)
             {
-                if (value == GetItem(cEIBDevice.eDeviceClass.UNMODIFIED))
+                if (value == GetItem(cEIBDevice.eDeviceClass.GATEWAY))
                 {
-                    return cEIBDevice.eDeviceClass.UNMODIFIED;
+                    return cEIBDevice.eDeviceClass.GATEWAY;
                 }
 
-                if (value == GetItem(cEIBDevice.eDeviceClass.GROUPLEVELENABLED))
+                if (value == GetItem(cEIBDevice.eDeviceClass.GROUP_GATEWAY))
                 {
-                    return cEIBDevice.eDeviceClass.GROUPLEVELENABLED;
+                    return cEIBDevice.eDeviceClass.GROUP_GATEWAY;
                 }
 
-                if (value == GetItem(cEIBDevice.eDeviceClass.LIGHTCONTROLLING))
+                if (value == GetItem(cEIBDevice.eDeviceClass.LIGHTCONTROL_GATEWAY))
                 {
-                    return cEIBDevice.eDeviceClass.LIGHTCONTROLLING;
+                    return cEIBDevice.eDeviceClass.LIGHTCONTROL_GATEWAY;
                 }
 
-                if (value == GetItem(cEIBDevice.eDeviceClass.EMERGENCYLIGHTING))
+                if (value == GetItem(cEIBDevice.eDeviceClass.EMERGENCY_LIGHT_GATEWAY))
                 {
-                    return cEIBDevice.eDeviceClass.EMERGENCYLIGHTING;
+                    return cEIBDevice.eDeviceClass.EMERGENCY_LIGHT_GATEWAY;
                 }
 
                 // default
-                return cEIBDevice.eDeviceClass.GROUPLEVELENABLED;
+                return cEIBDevice.eDeviceClass.GROUP_GATEWAY;
             }
 
             public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
@@ -1804,10 +1804,10 @@ namespace Config_Tool
             {
                 // render collection
                 string[] items = { 
-                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.UNMODIFIED), 
-                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.GROUPLEVELENABLED),
-                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.LIGHTCONTROLLING),
-                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.EMERGENCYLIGHTING)};
+                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.GATEWAY), 
+                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.GROUP_GATEWAY),
+                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.LIGHTCONTROL_GATEWAY),
+                    cApplicationHub.cGatewayClassConverter.GetItem(cEIBDevice.eDeviceClass.EMERGENCY_LIGHT_GATEWAY)};
                 return new StandardValuesCollection(items);
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using SupportLibrary.TORRILOR_Utilities;
 using SupportLibrary.LanguageHandler;
 
 namespace Config_Tool.Dialogs

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using SupportLibrary.TORRILOR_Utilities;
 using SupportLibrary.LanguageHandler;
 
 namespace Config_Tool.Dialogs

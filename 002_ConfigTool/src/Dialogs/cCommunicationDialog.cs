@@ -28,7 +28,7 @@ namespace Config_Tool.Dialogs
             int low_priority_wait_time = 0;
             int high_priority_wait_time = 0;
             int high_prio_preperation_time = 0;
-            TORRILOR.cConnectionSettingTORRILOR setting = TORRILOR.cTORRILOR.GetCurrentConnectionSetting(out low_priority_wait_time, out high_priority_wait_time, out high_prio_preperation_time);
+            TORRILOR.cConnectionSettingTORRILOR setting = TORRILOR.cTORRILOR.GetCurrentConnectionSetting(ref low_priority_wait_time, ref high_priority_wait_time, ref high_prio_preperation_time);
 
             UpdateConnectionList(setting);
 

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using SupportLibrary.TORRILOR_Utilities;
-using SupportLibrary.TORRILOR_Utilities.GatewayHandler;
 
 namespace Config_Tool.Dialogs
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SupportLibrary.LanguageHandler;
 using Config_Tool.Dialogs;
-using Config_Tool.UserControls;
 using SupportLibrary.Delegates;
 using TORRILOR;
 
@@ -387,10 +386,10 @@ namespace Config_Tool.Tabs
                 if (connection_lost)
                 {
                     cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.Low);
-                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.Medium);
-                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.High);
-                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.Full);
+                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
+                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.MID);
+                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.HIGH);
+                    cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.HIGH_UPDATE);
                 }
                 // This reuses the connect button's toggle; because IsConnected is true here, it
                 // always takes the disconnect branch.

@@ -256,7 +256,7 @@ namespace Config_Tool.Tabs
                 // cannot interleave with the detection run. Polling is restarted only after the
                 // wait returns.
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.NORMAL);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.DetectBallasts(tmp);
                 // The update request is queued after the detection, so the counts read back show
                 // its result.
@@ -274,7 +274,7 @@ namespace Config_Tool.Tabs
                 object tmp = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.NORMAL);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 // Passing false here and true in UseBallastValuesBtn_Click is the only difference
                 // between the two conflict actions. The rest of the sequence matches the detection
                 // handler.
@@ -293,7 +293,7 @@ namespace Config_Tool.Tabs
                 object tmp = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.NORMAL);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.SolveConflicts(true, tmp);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, tmp);
                 cApplicationHub.WaitForQueueWithProgressBar(tmp, false);
@@ -309,7 +309,7 @@ namespace Config_Tool.Tabs
                 object tmp = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.NORMAL);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 // This uses the same stop, clear, queue, wait and restart order as the other
                 // actions. Until the wait returns, polling stays off.
                 cTORRILOR.m_gateway.StartNewAddressing(tmp);

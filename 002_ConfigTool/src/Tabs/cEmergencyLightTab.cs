@@ -116,11 +116,11 @@ namespace Config_Tool.Tabs
             }
 
             List<cDataGridHeader> headers = new List<cDataGridHeader>();
-            headers.Add(new cDataGridHeader("Name", "EMERGENCY_DATA_HEADER_TXT_1", DataGridViewContentAlignment.TopCenter, 40));
-            headers.Add(new cDataGridHeader("Notlichtwert", "EMERGENCY_DATA_HEADER_TXT_2", DataGridViewContentAlignment.TopCenter, 30));
-            headers.Add(new cDataGridHeader("Auto. Test möglich?", "EMERGENCY_DATA_HEADER_TXT_3", DataGridViewContentAlignment.TopCenter, 30));
-            headers.Add(new cDataGridHeader("Notlichttest", "EMERGENCY_DATA_HEADER_TXT_4", DataGridViewContentAlignment.TopCenter, 180));
-            headers.Add(new cDataGridHeader("Testergebnis", "EMERGENCY_DATA_HEADER_TXT_5", DataGridViewContentAlignment.TopCenter, 30));
+            headers.Add(new cDataGridHeader("Name", "EMERGENCY_DATA_HEADER_TXT_1", DataGridViewContentAlignment.TopCenter, 40, -1));
+            headers.Add(new cDataGridHeader("Notlichtwert", "EMERGENCY_DATA_HEADER_TXT_2", DataGridViewContentAlignment.TopCenter, 30, -1));
+            headers.Add(new cDataGridHeader("Auto. Test möglich?", "EMERGENCY_DATA_HEADER_TXT_3", DataGridViewContentAlignment.TopCenter, 30, -1));
+            headers.Add(new cDataGridHeader("Notlichttest", "EMERGENCY_DATA_HEADER_TXT_4", DataGridViewContentAlignment.TopCenter, 180, -1));
+            headers.Add(new cDataGridHeader("Testergebnis", "EMERGENCY_DATA_HEADER_TXT_5", DataGridViewContentAlignment.TopCenter, 30, -1));
             this.GroupsGrid.SetHeadersColumn(headers);
 
             List<cDataGridRow> rows = new List<cDataGridRow>();
@@ -425,7 +425,7 @@ namespace Config_Tool.Tabs
                     int new_value = cApplicationHub.BrightnessChange(org_value_str, value_str);
                     if (new_value > -1)
                     {
-                        cTORRILOR.m_gateway.SetEmergencyLevel(slot.Number, (byte)new_value);
+                        cTORRILOR.m_gateway.SetEmergencyLevel(slot.Number, (byte)new_value, null);
                     }
 
                     // Shows what the ballast reports rather than the typed text, with the same
@@ -474,7 +474,7 @@ namespace Config_Tool.Tabs
                     {
                         if (m_emergency_test_select_dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
-                            cTORRILOR.m_gateway.StartEmergencyTest(slot.Number, m_emergency_test_select_dialog.m_test_type);
+                            cTORRILOR.m_gateway.StartEmergencyTest(slot.Number, m_emergency_test_select_dialog.m_test_type, null);
                         }
                     }
                     else
@@ -488,7 +488,7 @@ namespace Config_Tool.Tabs
                         {
                             // Test type 0 is what this code sends to stop a running test. Types
                             // chosen in the select dialog start one.
-                            cTORRILOR.m_gateway.StartEmergencyTest(slot.Number, 0);
+                            cTORRILOR.m_gateway.StartEmergencyTest(slot.Number, 0, null);
                         }
                     }
                     // Triggers a rebuild, so the button text switches between start and stop.

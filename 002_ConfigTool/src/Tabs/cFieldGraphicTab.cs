@@ -234,7 +234,7 @@ namespace Config_Tool.Tabs
         {
             this.m_mode = mode;
 
-            if (this.m_mode == cApplicationHub.eMode.COMMISSIONING)
+            if (this.m_mode == cApplicationHub.eMode.STATUS)
             {
                 this.Tag = "ADDRESS_TXT_0";
             }
@@ -557,7 +557,7 @@ namespace Config_Tool.Tabs
             {
                 // Error colouring always shows in commissioning mode. In config mode it shows only
                 // when ShowErrorsInConfigMode is on.
-                if (error == true && (this.m_mode == cApplicationHub.eMode.COMMISSIONING || this.ShowErrorsInConfigMode == true))
+                if (error == true && (this.m_mode == cApplicationHub.eMode.STATUS || this.ShowErrorsInConfigMode == true))
                 {
                     g.FillRectangle(this.m_error_highlight_brush, field.m_area);
                 }
@@ -568,7 +568,7 @@ namespace Config_Tool.Tabs
             }
             else
             {
-                if (error == true && (this.m_mode == cApplicationHub.eMode.COMMISSIONING || this.ShowErrorsInConfigMode == true))
+                if (error == true && (this.m_mode == cApplicationHub.eMode.STATUS || this.ShowErrorsInConfigMode == true))
                 {
                     if (is_group_field)
                     {
@@ -2029,7 +2029,7 @@ namespace Config_Tool.Tabs
                 // interleaved with status requests. Then it waits on request_obj for the update to
                 // finish before polling starts again.
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.IMMEDIATELY);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.ClearAllGroupMemberships(request_obj);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, request_obj);
                 cApplicationHub.WaitForQueueWithProgressBar(request_obj, false);
@@ -2063,7 +2063,7 @@ namespace Config_Tool.Tabs
                 object request_obj = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.IMMEDIATELY);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.ClearGroupMemberships(selected_ballast.Number, request_obj);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, request_obj);
                 cApplicationHub.WaitForQueueWithProgressBar(request_obj, false);
@@ -2096,7 +2096,7 @@ namespace Config_Tool.Tabs
                 object request_obj = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.IMMEDIATELY);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.ClearGroup(selected_group.Number, request_obj);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, request_obj);
                 cApplicationHub.WaitForQueueWithProgressBar(request_obj, false);
@@ -2116,7 +2116,7 @@ namespace Config_Tool.Tabs
                 object request_obj = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.IMMEDIATELY);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.ResetAllBallasts(true, request_obj);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, request_obj);
                 cApplicationHub.WaitForQueueWithProgressBar(request_obj, false);
@@ -2149,7 +2149,7 @@ namespace Config_Tool.Tabs
                 object request_obj = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.IMMEDIATELY);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.ResetBallast(selected_ballast.Number, true, request_obj);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, request_obj);
                 cApplicationHub.WaitForQueueWithProgressBar(request_obj, false);
@@ -2182,7 +2182,7 @@ namespace Config_Tool.Tabs
                 object request_obj = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
-                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.IMMEDIATELY);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 cTORRILOR.m_gateway.ResetGroup(selected_group.Number, true, request_obj);
                 cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, request_obj);
                 cApplicationHub.WaitForQueueWithProgressBar(request_obj, false);

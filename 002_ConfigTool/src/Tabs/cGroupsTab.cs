@@ -118,40 +118,40 @@ namespace Config_Tool.Tabs
             if (cTORRILOR.m_gateway.NumGroupsSupported > 0)
             {
                 List<cDataGridHeader> headers = new List<cDataGridHeader>();
-                headers.Add(new cDataGridHeader("Name", "GROUPS_DATA_HEADER_TXT_1", DataGridViewContentAlignment.TopCenter, 50));
+                headers.Add(new cDataGridHeader("Name", "GROUPS_DATA_HEADER_TXT_1", DataGridViewContentAlignment.TopCenter, 50, -1));
 
                 // Each header added here needs one matching cell per row further down, guarded by
                 // the same condition.
                 if (cTORRILOR.m_gateway.KNXGroupCapable)
-                    headers.Add(new cDataGridHeader("Level", "GROUPS_DATA_HEADER_TXT_2", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Level", "GROUPS_DATA_HEADER_TXT_2", DataGridViewContentAlignment.TopCenter, 50, -1));
 
                 // The switch column exists only in CONFIG mode, so the row block for it uses the
                 // same mode test.
                 if (cTORRILOR.m_gateway.KNXGroupCapable && m_mode == cApplicationHub.eMode.CONFIG)
-                    headers.Add(new cDataGridHeader("Schalten", "GROUPS_DATA_HEADER_TXT_3", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Schalten", "GROUPS_DATA_HEADER_TXT_3", DataGridViewContentAlignment.TopCenter, 50, -1));
 
                 if (cTORRILOR.m_gateway.ForceFunctionCapable)
-                    headers.Add(new cDataGridHeader("Zwang", "GROUPS_DATA_HEADER_TXT_4", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Zwang", "GROUPS_DATA_HEADER_TXT_4", DataGridViewContentAlignment.TopCenter, 50, -1));
 
                 if (cTORRILOR.m_gateway.BlockingFunctionCapable)
-                    headers.Add(new cDataGridHeader("Sperren", "GROUPS_DATA_HEADER_TXT_5", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Sperren", "GROUPS_DATA_HEADER_TXT_5", DataGridViewContentAlignment.TopCenter, 50, -1));
                 
                 if (cTORRILOR.m_gateway.StaircaseFunctionCapable)
-                    headers.Add(new cDataGridHeader("Treppenlicht", "GROUPS_DATA_HEADER_TXT_6", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Treppenlicht", "GROUPS_DATA_HEADER_TXT_6", DataGridViewContentAlignment.TopCenter, 50, -1));
 
                 if (cTORRILOR.m_gateway.SlaveFunctionCapable)
-                    headers.Add(new cDataGridHeader("Slave", "GROUPS_DATA_HEADER_TXT_7", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Slave", "GROUPS_DATA_HEADER_TXT_7", DataGridViewContentAlignment.TopCenter, 50, -1));
 
                 if (cTORRILOR.m_gateway.SequenceFunctionCapable)
-                    headers.Add(new cDataGridHeader("Sequenz", "GROUPS_DATA_HEADER_TXT_8", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Sequenz", "GROUPS_DATA_HEADER_TXT_8", DataGridViewContentAlignment.TopCenter, 50, -1));
                 
                 // This one flag adds three columns. Further down, three separate blocks add one
                 // cell each, in the same order.
                 if (cTORRILOR.m_gateway.LightcontrolCapable)
                 {
-                    headers.Add(new cDataGridHeader("Lichtregler", "GROUPS_DATA_HEADER_TXT_9", DataGridViewContentAlignment.TopCenter, 50));
-                    headers.Add(new cDataGridHeader("Slave Offset Status", "GROUPS_DATA_HEADER_TXT_10", DataGridViewContentAlignment.TopCenter, 50));
-                    headers.Add(new cDataGridHeader("Slave Offset", "GROUPS_DATA_HEADER_TXT_11", DataGridViewContentAlignment.TopCenter, 50));
+                    headers.Add(new cDataGridHeader("Lichtregler", "GROUPS_DATA_HEADER_TXT_9", DataGridViewContentAlignment.TopCenter, 50, -1));
+                    headers.Add(new cDataGridHeader("Slave Offset Status", "GROUPS_DATA_HEADER_TXT_10", DataGridViewContentAlignment.TopCenter, 50, -1));
+                    headers.Add(new cDataGridHeader("Slave Offset", "GROUPS_DATA_HEADER_TXT_11", DataGridViewContentAlignment.TopCenter, 50, -1));
                 }
 
                 GroupsGrid.SetHeadersColumn(headers);
@@ -229,7 +229,7 @@ namespace Config_Tool.Tabs
                                     // Status values other than IDLE and ACTIVE keep the TXT_0 key.
                                     switch ((cGroupSlot.eStatus)group.ZwangsfuehrungStatus)
                                     {
-                                        case cGroupSlot.eStatus.IDLE:
+                                        case cGroupSlot.eStatus.INACTIVE:
                                             name = "GROUPS_DATA_ITEM_TXT_1";
                                             break;
                                         case cGroupSlot.eStatus.ACTIVE:
@@ -250,7 +250,7 @@ namespace Config_Tool.Tabs
                                 {
                                     switch ((cGroupSlot.eStatus)group.SperrenStatus)
                                     {
-                                        case cGroupSlot.eStatus.IDLE:
+                                        case cGroupSlot.eStatus.INACTIVE:
                                             name = "GROUPS_DATA_ITEM_TXT_1";
                                             break;
                                         case cGroupSlot.eStatus.ACTIVE:
@@ -276,16 +276,16 @@ namespace Config_Tool.Tabs
                                     {
                                         switch ((cGroupSlot.eTreppenlichtStatus)group.TreppenlichtStatus)
                                         {
-                                            case cGroupSlot.eTreppenlichtStatus.IDLE:
+                                            case cGroupSlot.eTreppenlichtStatus.INACTIVE:
                                                 name = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
-                                            case cGroupSlot.eTreppenlichtStatus.PREVOKE:
+                                            case cGroupSlot.eTreppenlichtStatus.STANDBY:
                                                 name = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
-                                            case cGroupSlot.eTreppenlichtStatus.WARNING:
+                                            case cGroupSlot.eTreppenlichtStatus.ACTIVE:
                                                 name = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
-                                            case cGroupSlot.eTreppenlichtStatus.INACTIVE:
+                                            case cGroupSlot.eTreppenlichtStatus.BASIC_BRIGHTNESS:
                                                 name = "GROUPS_DATA_ITEM_TXT_4";
                                                 break;
                                         }
@@ -318,13 +318,13 @@ namespace Config_Tool.Tabs
                                     {
                                         switch ((cGroupSlot.eZusatzfunktionStatus)group.ZusatzfunktionStatus)
                                         {
-                                            case cGroupSlot.eZusatzfunktionStatus.IDLE:
+                                            case cGroupSlot.eZusatzfunktionStatus.INACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
-                                            case cGroupSlot.eZusatzfunktionStatus.CONTROL:
+                                            case cGroupSlot.eZusatzfunktionStatus.STANDBY:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
-                                            case cGroupSlot.eZusatzfunktionStatus.MAINTENANCE:
+                                            case cGroupSlot.eZusatzfunktionStatus.ACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
@@ -352,13 +352,13 @@ namespace Config_Tool.Tabs
                                     {
                                         switch ((cGroupSlot.eZusatzfunktionStatus)group.ZusatzfunktionStatus)
                                         {
-                                            case cGroupSlot.eZusatzfunktionStatus.IDLE:
+                                            case cGroupSlot.eZusatzfunktionStatus.INACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
-                                            case cGroupSlot.eZusatzfunktionStatus.CONTROL:
+                                            case cGroupSlot.eZusatzfunktionStatus.STANDBY:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
-                                            case cGroupSlot.eZusatzfunktionStatus.MAINTENANCE:
+                                            case cGroupSlot.eZusatzfunktionStatus.ACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
@@ -380,19 +380,19 @@ namespace Config_Tool.Tabs
                             if (cTORRILOR.m_gateway.LightcontrolCapable)
                             {
                                 var nameID = "GROUPS_DATA_ITEM_TXT_0";
-                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR)
+                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                                 {
                                     if (group.ZusatzfunktionStatus != null)
                                     {
                                         switch ((cGroupSlot.eZusatzfunktionStatus)group.ZusatzfunktionStatus)
                                         {
-                                            case cGroupSlot.eZusatzfunktionStatus.IDLE:
+                                            case cGroupSlot.eZusatzfunktionStatus.INACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
-                                            case cGroupSlot.eZusatzfunktionStatus.CONTROL:
+                                            case cGroupSlot.eZusatzfunktionStatus.STANDBY:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
-                                            case cGroupSlot.eZusatzfunktionStatus.MAINTENANCE:
+                                            case cGroupSlot.eZusatzfunktionStatus.ACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
@@ -401,7 +401,7 @@ namespace Config_Tool.Tabs
                                         nameID = "GROUPS_DATA_ITEM_TXT_0";
                                 }
 
-                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR && m_mode == cApplicationHub.eMode.CONFIG)
+                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), new object[] { nameID, (dVoidMethodObject)LightsensorFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
@@ -416,7 +416,7 @@ namespace Config_Tool.Tabs
                                 // Needs both the light-sensor function and a non-null Regler.
                                 // Otherwise a placeholder cell is added, keeping this column
                                 // filled in every row.
-                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR && group.Regler != null)
+                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER && group.Regler != null)
                                 {
                                     var nameID = "GROUPS_DATA_ITEM_TXT_0";
                                     if (group.Regler.SlaveOffsetStatus != null)
@@ -425,10 +425,10 @@ namespace Config_Tool.Tabs
                                         // TXT_0.
                                         switch ((cRegler.eStatus)group.Regler.SlaveOffsetStatus)
                                         {
-                                            case cRegler.eStatus.IDLE:
+                                            case cRegler.eStatus.INACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
-                                            case cRegler.eStatus.CONTROL:
+                                            case cRegler.eStatus.ACTIVE:
                                                 nameID = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
@@ -451,7 +451,7 @@ namespace Config_Tool.Tabs
 
                             if(cTORRILOR.m_gateway.LightcontrolCapable)
                             {
-                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR && group.Regler != null)
+                                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER && group.Regler != null)
                                 {
                                     // Combo cell data: element 0 is the highlight colour, and the
                                     // remaining elements are the selectable offset texts.
@@ -593,7 +593,7 @@ namespace Config_Tool.Tabs
                     // or above are cast to byte, so they must stay within 0..255.
                     int brightness = cApplicationHub.BrightnessChange(oldBrightness, value);
                     if (brightness > -1)
-                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, (byte)brightness);
+                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, (byte)brightness, false, null);
 
                     string nameID = null;
                     var brightnessText = group.BrightnessText;
@@ -636,12 +636,12 @@ namespace Config_Tool.Tabs
                 {
                     var brightness = group.Brightness == null ? null : (int?)group.Brightness;
                     if (brightness != null)
-                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 0, true);
+                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 0, true, null);
                     else
-                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 255, true);
+                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 255, true, null);
                 }
                 else
-                    cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 255, true);
+                    cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 255, true, null);
 
                 if (cApplicationHub.m_gateway_update_callback != null)
                     cApplicationHub.m_gateway_update_callback();
@@ -660,7 +660,7 @@ namespace Config_Tool.Tabs
                 // since the button was drawn.
                 if (group.Treppenlicht != null && group.Treppenlicht == true)
                 {
-                    cTORRILOR.m_gateway.CycleThroughTreppenlichtStatus(group.Number);
+                    cTORRILOR.m_gateway.CycleThroughTreppenlichtStatus(group.Number, null);
 
                     if (cApplicationHub.m_gateway_update_callback != null)
                         cApplicationHub.m_gateway_update_callback();
@@ -680,7 +680,7 @@ namespace Config_Tool.Tabs
                 // function check decides which column is allowed to trigger it.
                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.SEQUENCE)
                 {
-                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number);
+                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number, null);
 
                     if (cApplicationHub.m_gateway_update_callback != null)
                         cApplicationHub.m_gateway_update_callback();
@@ -698,7 +698,7 @@ namespace Config_Tool.Tabs
 
                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.SLAVE)
                 {
-                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number);
+                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number, null);
 
                     if (cApplicationHub.m_gateway_update_callback != null)
                         cApplicationHub.m_gateway_update_callback();
@@ -714,9 +714,9 @@ namespace Config_Tool.Tabs
                 Object[] tag = (Object[])activeCell.Tag;
                 cGroupSlot group = (cGroupSlot)tag[2];
 
-                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR)
+                if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                 {
-                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number);
+                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number, null);
 
                     if (cApplicationHub.m_gateway_update_callback != null)
                         cApplicationHub.m_gateway_update_callback();
@@ -738,9 +738,9 @@ namespace Config_Tool.Tabs
 
                 if (group.Regler != null)
                 {
-                    if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR)
+                    if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                     {
-                        cTORRILOR.m_gateway.CycleThroughSlaveOffsetStatus(group.Regler.Number);
+                        cTORRILOR.m_gateway.CycleThroughSlaveOffsetStatus(group.Regler.Number, null);
 
                         if (cApplicationHub.m_gateway_update_callback != null)
                             cApplicationHub.m_gateway_update_callback();
@@ -767,7 +767,7 @@ namespace Config_Tool.Tabs
                 {
                     if (group.Regler != null)
                     {
-                        if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LIGHTSENSOR)
+                        if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                         {
                             cRegler.eSlaveOffsets? offset = null;
 
@@ -794,7 +794,7 @@ namespace Config_Tool.Tabs
                             }
 
                             if (offset.HasValue)
-                                cTORRILOR.m_gateway.SetSlaveOffset(group.Regler.Number, (cRegler.eSlaveOffsets)offset);
+                                cTORRILOR.m_gateway.SetSlaveOffset(group.Regler.Number, (cRegler.eSlaveOffsets)offset, null);
 
                             // The cell is refreshed from the Regler, not from the chosen text, so
                             // it shows what the gateway state now holds.

@@ -196,7 +196,7 @@ namespace Config_Tool.Tabs
                         if (group != null)
                         {
                             // Wenn Gruppenzusatzfunktion Lichtsteuerung ist und der Regler nicht null ist
-                            if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung && group.Regler != null)
+                            if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER && group.Regler != null)
                             {
                                 // Zellen bestimmen
                                 List<cDataGridCell> cells = new List<cDataGridCell>();
@@ -206,17 +206,17 @@ namespace Config_Tool.Tabs
 
                                 // Status
                                 string tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.Off)
+                                if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.INACTIVE)
                                 {
                                     // Status setzen
                                     tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_1";
                                 }
-                                else if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.Manual)
+                                else if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.STANDBY)
                                 {
                                     // Status setzen
                                     tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_2";
                                 }
-                                else if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.Automatic)
+                                else if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.ACTIVE)
                                 {
                                     // Status setzen
                                     tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_3";
@@ -344,17 +344,17 @@ namespace Config_Tool.Tabs
 
                                 // StringReplace bestimmen
                                 string tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_0_StringReplace";
-                                if (group.Regler.ActualValueMode == cRegler.eActualValueMode.Exact_Lux_Value)
+                                if (group.Regler.ActualValueMode == cRegler.eActualValueMode.LOWEST)
                                 {
                                     // Status setzen
                                     tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_7_StringReplace";
                                 }
-                                else if (group.Regler.ActualValueMode == cRegler.eActualValueMode.Exact_Percent_Value)
+                                else if (group.Regler.ActualValueMode == cRegler.eActualValueMode.AVERAGE)
                                 {
                                     // Status setzen
                                     tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_8_StringReplace";
                                 }
-                                else if (group.Regler.ActualValueMode == cRegler.eActualValueMode.Rounded_Percent_Value)
+                                else if (group.Regler.ActualValueMode == cRegler.eActualValueMode.HIGHEST)
                                 {
                                     // Status setzen
                                     tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_9_StringReplace";
@@ -393,17 +393,17 @@ namespace Config_Tool.Tabs
 
                                 // Tag bestimmen
                                 string tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.Exponential)
+                                if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.LOW)
                                 {
                                     // Status setzen
                                     tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_10";
                                 }
-                                else if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.Linear)
+                                else if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.MIDDLE)
                                 {
                                     // Status setzen
                                     tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_11";
                                 }
-                                else if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.Logarithmic)
+                                else if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.HIGH)
                                 {
                                     // Status setzen
                                     tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_12";
@@ -439,12 +439,12 @@ namespace Config_Tool.Tabs
 
                                 // Tag bestimmen
                                 string tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                if (group.Regler.SlaveOffsetStatus == cRegler.eStatus.Off)
+                                if (group.Regler.SlaveOffsetStatus == cRegler.eStatus.INACTIVE)
                                 {
                                     // Setzen auf aus
                                     tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_1";
                                 }
-                                else if (group.Regler.SlaveOffsetStatus == cRegler.eStatus.On)
+                                else if (group.Regler.SlaveOffsetStatus == cRegler.eStatus.ACTIVE)
                                 {
                                     // Setzen auf an
                                     tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_3";
@@ -675,10 +675,10 @@ namespace Config_Tool.Tabs
                 cGroupSlot group = tag[2] as cGroupSlot;
 
                 // Wenn Zusatzfunktion Lichtsteuerung ist
-                if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung)
+                if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                 {
                     // Zusatzfunktion weiterschalten
-                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number);
+                    cTORRILOR.m_gateway.CycleThroughZusatzfunktionStatus(group.Number, null);
 
                     // Gatewayupdate ausführen, falls Callback nicht null ist
                     if (cApplicationHub.m_gateway_update_callback != null)
@@ -723,7 +723,7 @@ namespace Config_Tool.Tabs
                     if (value > -1)
                     {
                         // Helligkeit setzen
-                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, (byte)value, false);
+                        cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, (byte)value, false, null);
                     }
 
                     // Tag bestimmen
@@ -774,12 +774,12 @@ namespace Config_Tool.Tabs
                 if (group.Brightness != 0 && group.Brightness != null)
                 {
                     // Ausschalten
-                    cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 0, true);
+                    cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 0, true, null);
                 }
                 else
                 {
                     // Einschalten
-                    cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 255, true);
+                    cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, 255, true, null);
                 }
 
                 // Gatewayupdate ausführen, falls Callback nicht null ist
@@ -812,7 +812,7 @@ namespace Config_Tool.Tabs
                 if (fvalue != lvalue && group.Regler != null)
                 {
                     // Wenn Zusatzfunktion Lichtsteuerung ist
-                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung)
+                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                     {
                         // Sollwert bestimmen
                         int result = -1;
@@ -835,7 +835,7 @@ namespace Config_Tool.Tabs
                         // Sollwert setzen, wenn bestimmbar
                         if (result > -1)
                         {
-                            cTORRILOR.m_gateway.SetTargetValue(group.Regler.Number, (byte)result);
+                            cTORRILOR.m_gateway.SetTargetValue(group.Regler.Number, (byte)result, null);
                         }
 
                         // Tag bestimmen
@@ -893,7 +893,7 @@ namespace Config_Tool.Tabs
                 if (fvalue != lvalue && group.Regler != null)
                 {
                     // Wenn Zusatzfunktion Lichtsteuerung ist
-                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung)
+                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                     {
                         // Tageslichtkompensationsfaktor bestimmen
                         int result = -1;
@@ -912,7 +912,7 @@ namespace Config_Tool.Tabs
                         // Tageslichtkompensationsfaktor setzen, wenn bestimmbar
                         if (result > -1)
                         {
-                            cTORRILOR.m_gateway.SetDayLightCompensationFactor(group.Regler.Number, (byte)result);
+                            cTORRILOR.m_gateway.SetDayLightCompensationFactor(group.Regler.Number, (byte)result, null);
                         }
 
                         // Tag bestimmen
@@ -966,10 +966,10 @@ namespace Config_Tool.Tabs
                 if (group.Regler != null)
                 {
                     // Wenn Zusatzfunktion Lichtsteuerung ist
-                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung)
+                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                     {
                         // Slave-Offset-Status weiterschalten
-                        cTORRILOR.m_gateway.CycleThroughSlaveOffsetStatus(group.Regler.Number);
+                        cTORRILOR.m_gateway.CycleThroughSlaveOffsetStatus(group.Regler.Number, null);
 
                         // Gatewayupdate ausführen, falls Callback nicht null ist
                         if (cApplicationHub.m_gateway_update_callback != null)
@@ -1003,7 +1003,7 @@ namespace Config_Tool.Tabs
                 if (fvalue != lvalue && group.Regler != null)
                 {
                     // Wenn Zusatzfunktion Lichtsteuerung ist
-                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung)
+                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                     {
                         // Mögliche Parameter bestimmen
                         cRegler.eSlaveOffsets? result = null;
@@ -1032,7 +1032,7 @@ namespace Config_Tool.Tabs
                         // Slave Offset setzen, wenn bestimmbar
                         if (result != null)
                         {
-                            cTORRILOR.m_gateway.SetSlaveOffset(group.Regler.Number, (cRegler.eSlaveOffsets)result);
+                            cTORRILOR.m_gateway.SetSlaveOffset(group.Regler.Number, (cRegler.eSlaveOffsets)result, null);
                         }
 
                         // Tag bestimmen
@@ -1086,7 +1086,7 @@ namespace Config_Tool.Tabs
                 if (group.Regler != null)
                 {
                     // Wenn Zusatzfunktion Lichtsteuerung ist
-                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.Lichtsteuerung)
+                    if (group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                     {
                         // Wenn Calibrierung nicht aktiv
                         if (group.Regler.CalibrationActive != true)
@@ -1098,12 +1098,12 @@ namespace Config_Tool.Tabs
                                 if (m_calibration_select_dialog.m_daylight_calibration == true)
                                 {
                                     // Tageslichtkalibrierung
-                                    cTORRILOR.m_gateway.StartDaylightCalibration(group.Regler.Number);
+                                    cTORRILOR.m_gateway.StartDaylightCalibration(group.Regler.Number, null);
                                 }
                                 else
                                 {
                                     // Kunstlichtkalibrierung
-                                    cTORRILOR.m_gateway.StartArtificialLightCalibration(group.Regler.Number);
+                                    cTORRILOR.m_gateway.StartArtificialLightCalibration(group.Regler.Number, null);
                                 }
                             }
                         }
