@@ -163,6 +163,9 @@ namespace TORRILOR
                 m_demo_device.m_info_num_regler_supported = 0;
                 m_demo_device.m_info_num_sensors_supported = 0;
                 m_demo_device.m_info_application_program = "Demo-Applikation";
+
+                // setup gateway features
+                SetupGatewayClassFeatures(m_demo_device.m_class);
             }
 
             // copy demo settings
@@ -2342,8 +2345,8 @@ namespace TORRILOR
                 //
                 if (!m_connected)
                 {
-                    //
-                    DisconnectFromDevice(null, false);
+                    // reported as a generic failure (1), so the receiver ends the progress
+                    DisconnectFromDevice(new object[2] { 100.0, 1 }, false);
                     return;
                 }
 

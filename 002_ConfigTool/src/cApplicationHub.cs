@@ -232,6 +232,7 @@ namespace Config_Tool
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("CON_TXT_9", "No compatible application found.\r\nPlease update to a newer application version.");
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("CON_TXT_10", "Do you want to cancel the current connection setup?\r\nMaybe the KNX interface can not be closed correctly.");
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("CON_TXT_11", "Configure demo gateway");
+            cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("CON_TXT_14", "Programming button of the demo gateway");
 
             // application information tip items
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("CON_TXT_12", "No compatible firmware found.\r\nPlease use the software application \"DG/S-Software-Tool V0.2.1.4.\" with this gateway.");
@@ -303,6 +304,7 @@ namespace Config_Tool
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("DEVICE_TXT_4A", "The gateway values will be used to solve conflicts.\r\n\r\nAre you sure?");
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("DEVICE_TXT_5A", "The ballast values will be used to solve conflicts.\r\n\r\nAre you sure?");
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("DEVICE_TXT_6A", "Ballasts without DALI address will get an address.\r\n\r\nAre you sure?");
+            cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("DEVICE_TXT_7", "Blinking is selected while the configuration mode is enabled.\r\nThe selected ballasts will blink.");
 
             // dataview item headers
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("DEVICE_DATA_HEADER_TXT_0", "Output");
@@ -583,6 +585,8 @@ namespace Config_Tool
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("PROPERTY_GRID_ITEM_TXT_11", "Battery status:");
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("PROPERTY_GRID_ITEM_TXT_12", "Battery duration:");
             cLanguageHandler.m_default_language.m_config_handler.ModifyAddConfig("PROPERTY_GRID_ITEM_TXT_13", "minutes");
+
+            cLanguageHandler.m_default_language.m_config_handler.Store();
         }
 
         // get password hash

@@ -901,10 +901,9 @@ namespace TORRILOR.Gateway
                                 cOutput output = this.GetOutput(access.m_read_data[0] & 0xF);
                                 if (output != null)
                                 {
-                                    // Sensor replies always start at sensor 0, and bytes 1 to 8
-                                    // cover sensors 0 to 7. The high nibble of byte 0 is not used
-                                    // here.
-                                    int start = 0;
+                                    // The high nibble of byte 0 is the first sensor of the block,
+                                    // and bytes 1 to 8 cover sensors start to start + 7.
+                                    int start = (access.m_read_data[0] >> 4) & 0xF;
                                     for (int i = start; i < output.NumSensorsSupported; i++)
                                     {
                                         if (i >= start + 8)
@@ -912,7 +911,7 @@ namespace TORRILOR.Gateway
                                             break;
                                         }
                                         cSensor sensor = output.GetSensor(i);
-                                        byte value = access.m_read_data[i + 1];
+                                        byte value = access.m_read_data[i - start + 1];
 
                                         if (sensor != null && sensor.m_value != value)
                                         {
@@ -931,7 +930,7 @@ namespace TORRILOR.Gateway
                                 cOutput output = this.GetOutput(access.m_read_data[0] & 0xF);
                                 if (output != null)
                                 {
-                                    int start = 0;
+                                    int start = (access.m_read_data[0] >> 4) & 0xF;
                                     for (int i = start; i < output.NumSensorsSupported; i++)
                                     {
                                         if (i >= start + 8)
@@ -939,7 +938,7 @@ namespace TORRILOR.Gateway
                                             break;
                                         }
                                         cSensor sensor = output.GetSensor(i);
-                                        byte value = access.m_read_data[i + 1];
+                                        byte value = access.m_read_data[i - start + 1];
 
                                         cSensor.eAmplifyingFactor amplifying_factor;
                                         switch (value & 3)

@@ -371,7 +371,12 @@ namespace Config_Tool.Controls {
 											c.Style.BackColor = (System.Drawing.Color)row.m_cells[iCI1].m_data;
 										}
 									}
+									DataGridViewCell old_cell = r.Cells[iCI1];
 									r.Cells[iCI1] = c;
+									// Mono inserts the new cell instead of replacing the old one.
+									if(r.Cells.Contains(old_cell)) {
+										r.Cells.Remove(old_cell);
+									}
 									c.ReadOnly = row.m_cells[iCI1].m_read_only;
 									c.ToolTipText = row.m_cells[iCI1].m_string_replace;
 								}

@@ -178,8 +178,9 @@ namespace Config_Tool.Controls
         }
 
         /// <summary>
-        /// Assigning every page back to its own slot makes the control lay out and redraw the
-        /// headers again, for instance after their text has changed.
+        /// Setting every page's text again makes the control lay out and redraw the headers, for
+        /// instance after their text has changed. Assigning a page to its own slot instead fails
+        /// on Mono ("Not a child control").
         /// </summary>
         public void UpdateTabHeaders()
         {
@@ -190,7 +191,7 @@ namespace Config_Tool.Controls
             }
             for (int i = 0; i < TabPages.Count && i < save_list.Count; i++)
             {
-                TabPages[i] = save_list[i];
+                save_list[i].Text = save_list[i].Text;
             }
 
             Invalidate();
@@ -201,7 +202,7 @@ namespace Config_Tool.Controls
             int tab_index = TabPages.IndexOf(update_page);
             if (tab_index >= 0 && tab_index < TabPages.Count)
             {
-                TabPages[tab_index] = update_page;
+                update_page.Text = update_page.Text;
 
                 Invalidate();
             }

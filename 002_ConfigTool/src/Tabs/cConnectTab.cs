@@ -450,13 +450,32 @@ namespace Config_Tool.Tabs
             m_demo_device_config.ImageScaling = ToolStripItemImageScaling.None;
             m_demo_device_config.Enabled = !cTORRILOR.IsConnected();
             m_demo_device_config.Image = cApplicationHub.m_demo_device_config;
-            // The demo configuration button is added to the tool strip but stays hidden; the same
-            // dialog is also reached through the connect flow.
-            m_demo_device_config.Visible = false;
+
+            m_demo_device_program_button.Click += new EventHandler(this.ToggleDemoProgramButton);
+            m_demo_device_program_button.Tag = "CON_TXT_14";
+            m_demo_device_program_button.TextImageRelation = TextImageRelation.TextBeforeImage;
+            m_demo_device_program_button.DisplayStyle = ToolStripItemDisplayStyle.Image;
+            m_demo_device_program_button.ImageScaling = ToolStripItemImageScaling.None;
+            m_demo_device_program_button.Enabled = !cTORRILOR.IsConnected();
+            m_demo_device_program_button.Image = cApplicationHub.m_demo_device_program_button;
 
             m_tool_strip_items.Add(m_communication);
             m_tool_strip_items.Add(new ToolStripLabel(" "));
             m_tool_strip_items.Add(m_demo_device_config);
+            m_tool_strip_items.Add(m_demo_device_program_button);
+        }
+
+        private void ToggleDemoProgramButton(object sender, EventArgs e)
+        {
+            cTORRILOR.cDemoProperties.m_demo_program_button_pressed = !cTORRILOR.cDemoProperties.m_demo_program_button_pressed;
+            if (cTORRILOR.cDemoProperties.m_demo_program_button_pressed)
+            {
+                m_demo_device_program_button.Image = cApplicationHub.m_demo_device_program_button_checked;
+            }
+            else
+            {
+                m_demo_device_program_button.Image = cApplicationHub.m_demo_device_program_button;
+            }
         }
 
         public void ShowCommunicationDialog(object sender, EventArgs e)

@@ -1320,10 +1320,10 @@ namespace Config_Tool.Tabs
 
                     if (this.m_groups_horizontal_mode == true)
                     {
-                        // Horizontal groups fill column by column. Group 7 with 6 per column lands
-                        // in row 1 of column 1 of the group block.
-                        int r = i % group_wrapping_number;
-                        int c = i / group_wrapping_number;
+                        // Horizontal groups fill row by row across the group columns. Group 7
+                        // with 6 columns lands in row 1 of column 1 of the group block.
+                        int r = i / group_wrapping_number;
+                        int c = i % group_wrapping_number;
 
                         // The group block starts after all ballast columns plus the gap. This
                         // stays right even when the last ballast row is not full.
@@ -1827,8 +1827,7 @@ namespace Config_Tool.Tabs
             this.GroupsHorizontalMode = cApplicationHub.GroupHorizontalMode;
             this.AutoSizeFitting = cApplicationHub.AutoSizeFitting;
             bool s = cApplicationHub.ShowErrorsInConfigMode;
-            // Forced to true here rather than using the stored preference read into s.
-            this.ShowErrorsInConfigMode = true;
+            this.ShowErrorsInConfigMode = s;
             this.HideLastGroup = cApplicationHub.HideLastGroup;
             
             this.m_group_alignment.Click += new System.EventHandler(this.ToggleGroupAlignment);
@@ -1941,6 +1940,7 @@ namespace Config_Tool.Tabs
 
             this.m_tool_strip_items.Add(m_group_alignment);
             this.m_tool_strip_items.Add(m_auto_size);
+            this.m_tool_strip_items.Add(m_show_errors);
             this.m_tool_strip_items.Add(m_hide_last_group);
             this.m_tool_strip_items.Add(new ToolStripLabel(" "));
             this.m_tool_strip_items.Add(m_clear_all_groupmemberships);

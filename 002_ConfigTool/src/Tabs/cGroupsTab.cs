@@ -82,7 +82,7 @@ namespace Config_Tool.Tabs
         {
             m_mode = mode;
 
-            if (m_mode == cApplicationHub.eMode.CONFIG)
+            if (m_mode == cApplicationHub.eMode.STATUS)
             {
                 this.Tag = "GROUPS_TXT_0";
             }

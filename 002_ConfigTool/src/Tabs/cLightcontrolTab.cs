@@ -95,10 +95,10 @@ namespace Config_Tool.Tabs
             m_mode = mode;
 
             // Tab-Tags anpassen
-            if (m_mode == cApplicationHub.eMode.CONFIG)
+            if (m_mode == cApplicationHub.eMode.STATUS)
             {
                 // The Tag is a language key, and ReplaceRecursive later swaps the tab caption for
-                // its translated text. TXT_0 is the configuration caption and TXT_1 is the status
+                // its translated text. TXT_0 is the status caption and TXT_1 is the configuration
                 // caption.
                 Tag = "LIGHTSENSOR_TXT_0";
             }
