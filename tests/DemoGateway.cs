@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Threading;
+using TORRILOR;
+using Xunit;
+
+// The libraries keep their state in static members, so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts TORRILOR in a folder of its own and connects to the built-in demo gateway the way the
+    /// connect tab does, waiting for the progress callback to report the end.
+    /// </summary>
+    internal static class DemoGateway
+    {
+        public static string Folder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "configtool-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        public static void Init(string folder)
+        {
+            string error = "";
+            cTORRILOR.LoadFalconAssembly(ref error);
+            cTORRILOR.Init(Path.Combine(folder, "torrilor.cfg"), folder, null, null, null);
+            cTORRILOR.cDemoProperties.m_demo_access_thread_sleep = 1;
+        }
+
+        /// <summary>
+        /// Returns the last progress report: { 100.0 } on success, { 100.0, code } on failure.
+        /// </summary>
+        public static object[] Connect(string address)
+        {
+            object[] last = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            Assert.True(cTORRILOR.ConnectToDevice(address, o =>
+            {
+                if (o != null && o.Length > 0 && o[0] is double && (double)o[0] >= 100.0)
+                {
+                    last = o;
+                    done.Set();
+                }
+            }));
+            Assert.True(done.WaitOne(30000), "connect did not end");
+            while (cTORRILOR.IsProgressActive())
+            {
+                Thread.Sleep(10);
+            }
+            return last;
+        }
+
+        public static void ConnectDemo(TORRILOR.Gateway.cEIBDevice.eDeviceClass device_class)
+        {
+            Init(Folder());
+            cTORRILOR.cDemoProperties.m_demo_gateway.Class = device_class;
+            object[] result = Connect("Demo");
+            Assert.Single(result);
+            Assert.True(cTORRILOR.IsConnected());
+        }
+    }
+}
