@@ -1,12 +1,42 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
+using Config_Tool;
 using Config_Tool.Controls;
+using Config_Tool.Tabs;
+using TORRILOR;
 using Xunit;
 
 namespace Tests
 {
     public class ControlsTests
     {
+        [Fact]
+        public void MainWindowStartsOnTheConnectTab()
+        {
+            // the folders the build puts beside the exe
+            Directory.CreateDirectory(cApplicationHub.CONFIG_PATH);
+            Directory.CreateDirectory(cApplicationHub.LANGUAGE_PATH);
+            Directory.CreateDirectory(cApplicationHub.DEVICE_PATH);
+            TabControl.TabPageCollection pages = null;
+            // an error box during start-up would block, so the window is made on a thread of its own
+            Thread start = new Thread(() =>
+            {
+                cGUI gui = new cGUI();
+                pages = gui.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.OfType<Control>())).OfType<cTabControl>().Single().TabPages;
+            });
+            start.IsBackground = true;
+            start.Start();
+            Assert.True(start.Join(30000), "start-up stopped at an error box");
+            cTORRILOR.Uninit();
+
+            Assert.Single(pages);
+            Assert.IsType<cConnectTab>(pages[0].Controls[0]);
+            Assert.NotNull(cApplicationHub.m_demo_device_program_button);
+        }
+
         [Fact]
         public void SetRowsReplacesACellWhoseTypeChanges()
         {
