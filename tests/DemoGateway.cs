@@ -17,7 +17,7 @@ namespace Tests
     {
         public static string Folder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "configtool-tests-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(ProgramFolder.Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }

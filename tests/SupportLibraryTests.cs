@@ -57,7 +57,7 @@ namespace Tests
         [Fact]
         public void ConfigurationStoreAndLoadRoundTripTrimsAndSkipsBadLines()
         {
-            string file = Path.Combine(Path.GetTempPath(), "configtool-cfg-" + Guid.NewGuid().ToString("N") + ".cfg");
+            string file = Path.Combine(ProgramFolder.Root, Guid.NewGuid().ToString("N") + ".cfg");
             try
             {
                 cConfigurationHandler written = new cConfigurationHandler(file);
