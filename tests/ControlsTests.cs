@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Config_Tool;
@@ -35,6 +37,25 @@ namespace Tests
             Assert.Single(pages);
             Assert.IsType<cConnectTab>(pages[0].Controls[0]);
             Assert.NotNull(cApplicationHub.m_demo_device_program_button);
+        }
+
+        [Fact]
+        public void GroupsAtSideFillTheirColumnsRowByRow()
+        {
+            DemoGateway.ConnectDemo(TORRILOR.Gateway.cEIBDevice.eDeviceClass.GROUP_GATEWAY);
+            cTORRILOR.m_gateway.SelectOutput(0);
+            cFieldGraphicTab tab = new cFieldGraphicTab("Status", cApplicationHub.eMode.STATUS);
+            tab.UpdateTab(true);
+            tab.GroupsHorizontalMode = true;
+            cTORRILOR.DisconnectFromDevice();
+
+            // 64 ballasts in 8 rows of 8: the 16 groups beside them take 8 rows of 2 columns
+            List<Rectangle> areas = ((System.Collections.IEnumerable)typeof(cFieldGraphicTab).GetField("m_group_fields", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab))
+                .Cast<object>().Select(f => (Rectangle)f.GetType().GetField("m_area").GetValue(f)).ToList();
+            Assert.Equal(16, areas.Count);
+            Assert.Equal(8, areas.Select(a => a.Y).Distinct().Count());
+            Assert.Equal(areas[0].Y, areas[1].Y);
+            Assert.Equal(areas[0].X, areas[2].X);
         }
 
         [Fact]
