@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using Config_Tool;
 using SupportLibrary.ConfigurationHandler;
 using SupportLibrary.File;
@@ -219,19 +217,11 @@ namespace Tests
             DemoGateway.Init(folder);
             cTORRILOR.cDemoProperties.m_demo_gateway.Class = cEIBDevice.eDeviceClass.EMERGENCY_LIGHT_GATEWAY;
             Assert.Single(DemoGateway.Connect("Demo"));
-            int low = 0, mid = 0, high = 0;
-            cTORRILOR.GetCurrentConnectionSetting(ref low, ref mid, ref high);
             try
             {
                 cTORRILOR.m_gateway.ConfigModeEnabled = true;
-                cApplicationHub.UpdateDimmingMode();
-                for (int ms = 0; cTORRILOR.GetQueueInformation(null).m_num_all_queue_items > 0; ms += 5)
-                {
-                    Assert.True(ms < 5000, "queue not worked off");
-                    Thread.Sleep(5);
-                }
-                // An access has just run: a long high-priority wait now holds the next ones queued.
-                cTORRILOR.SetCurrentConnectionSetting(null, null, null, 600000);
+                DemoGateway.RunAccesses(false);
+                cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.HIGH);
 
                 cApplicationHub.SelectedBrightness = 200;
                 cApplicationHub.UnselectedBrightness = 10;
@@ -242,7 +232,7 @@ namespace Tests
                 cApplicationHub.UpdateDimmingMode();
 
                 Assert.Equal(2, cTORRILOR.GetQueueInformation(null).m_num_high_queue_items);
-                Access[] queued = HighPriorityQueue();
+                List<Access> queued = DemoGateway.Queued("m_high_priority_access_queue");
                 Assert.All(queued, a => Assert.Equal(Access.eCommand.SET_DIMMING_MODE, a.m_command));
                 // select level, unselect level, restore period 1 in bits 6-7 | blink 16 | speed.
                 Assert.Equal(new byte[] { 200, 10, 0x40 | 7 }, queued[0].m_parameters);
@@ -251,17 +241,10 @@ namespace Tests
             finally
             {
                 cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.HIGH);
-                cTORRILOR.SetCurrentConnectionSetting(null, low, mid, high);
+                DemoGateway.RunAccesses(true);
                 cTORRILOR.m_gateway.ConfigModeEnabled = false;
                 cTORRILOR.DisconnectFromDevice();
             }
-        }
-
-        // The queue has no reader in the program; its items are what the gateway would be sent.
-        private static Access[] HighPriorityQueue()
-        {
-            FieldInfo field = typeof(cTORRILOR).GetField("m_high_priority_access_queue", BindingFlags.NonPublic | BindingFlags.Static);
-            return ((Queue<Access>)field.GetValue(null)).ToArray();
         }
     }
 }

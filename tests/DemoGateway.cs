@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using TORRILOR;
 using Xunit;
@@ -51,6 +54,24 @@ namespace Tests
                 Thread.Sleep(10);
             }
             return last;
+        }
+
+        /// <summary>
+        /// Stops (false) or starts (true) the access thread. While it is stopped, every access a job
+        /// queues stays in its queue, so its bytes can be read back with Queued.
+        /// </summary>
+        public static void RunAccesses(bool run)
+        {
+            string method = run ? "StartTORRILORAccessThread" : "StopTORRILORAccessThread";
+            typeof(cTORRILOR).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+
+        /// <summary>
+        /// The queue has no reader in the program; its items are what the gateway would be sent.
+        /// </summary>
+        public static List<cTORRILOR.cTORRILORAccess> Queued(string queue)
+        {
+            return ((Queue<cTORRILOR.cTORRILORAccess>)typeof(cTORRILOR).GetField(queue, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ToList();
         }
 
         public static void ConnectDemo(TORRILOR.Gateway.cEIBDevice.eDeviceClass device_class)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Config_Tool;
 using SupportLibrary.LanguageHandler;
 using TORRILOR;
@@ -22,7 +21,6 @@ namespace Tests
     /// </summary>
     public class GatewayJobTests : IDisposable
     {
-        const BindingFlags PrivateStatic = BindingFlags.NonPublic | BindingFlags.Static;
         readonly bool m_demo_auto_addressing = cTORRILOR.cDemoProperties.m_demo_gateway.AutoAddressingEnabled;
 
         static cGateway Gateway { get { return cTORRILOR.m_gateway; } }
@@ -40,7 +38,7 @@ namespace Tests
             Gateway.ConfigModeEnabled = true;
             Gateway.SelectOutput(0);
 
-            typeof(cTORRILOR).GetMethod("StopTORRILORAccessThread", PrivateStatic).Invoke(null, null);
+            DemoGateway.RunAccesses(false);
             ClearQueues();
             return Gateway.SelectedOutput;
         }
@@ -52,17 +50,12 @@ namespace Tests
             cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
         }
 
-        static List<Access> Queued(string queue)
-        {
-            return ((Queue<Access>)typeof(cTORRILOR).GetField(queue, PrivateStatic).GetValue(null)).ToList();
-        }
-
         /// <summary>
         /// Takes the queued high-priority accesses (the commands) as "command-param-param..." hex.
         /// </summary>
         static string[] TakeSent()
         {
-            string[] sent = Queued("m_high_priority_access_queue").Select(a => BitConverter.ToString(a.GetExtendedConfigurationData())).ToArray();
+            string[] sent = DemoGateway.Queued("m_high_priority_access_queue").Select(a => BitConverter.ToString(a.GetExtendedConfigurationData())).ToArray();
             ClearQueues();
             return sent;
         }
@@ -87,7 +80,7 @@ namespace Tests
             ClearQueues();
             Gateway.ConfigModeEnabled = false;
             cTORRILOR.cDemoProperties.m_demo_gateway.AutoAddressingEnabled = m_demo_auto_addressing;
-            typeof(cTORRILOR).GetMethod("StartTORRILORAccessThread", PrivateStatic).Invoke(null, null);
+            DemoGateway.RunAccesses(true);
         }
 
         [Fact]
@@ -321,7 +314,7 @@ namespace Tests
 
             // The result dialog's update asks for the result and the test status of the ballast.
             Assert.True(Gateway.GetEmergencyTestResult(ballast.Number, null));
-            List<Access> requests = Queued("m_mid_priority_access_queue");
+            List<Access> requests = DemoGateway.Queued("m_mid_priority_access_queue");
             Assert.Equal(new[] { "07-00-E0-01", "07-00-DF-01" }, requests.Select(a => BitConverter.ToString(a.GetExtendedConfigurationData())));
             Access result_request = requests[0];
             ClearQueues();
