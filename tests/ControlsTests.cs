@@ -64,11 +64,13 @@ namespace Tests
             cDataGridView grid = new cDataGridView();
             grid.SetHeadersColumn(new cDataGridHeader[] { new cDataGridHeader("A", "A", DataGridViewContentAlignment.TopCenter), new cDataGridHeader("B", "B", DataGridViewContentAlignment.TopCenter) });
             grid.SetRows(new cDataGridRow[] { new cDataGridRow("G1", null, new List<cDataGridCell> { new cDataGridCell("1"), new cDataGridCell("2") }) });
-            grid.SetRows(new cDataGridRow[] { new cDataGridRow("G1", null, new List<cDataGridCell> { new cDataGridCell("x", null, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false), new cDataGridCell("2") }) });
+            DataGridViewCell old_cell = grid.Rows[0].Cells[1];
+            grid.SetRows(new cDataGridRow[] { new cDataGridRow("G1", null, new List<cDataGridCell> { new cDataGridCell("1"), new cDataGridCell("x", null, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false) }) });
 
             Assert.Equal(2, grid.Rows[0].Cells.Count);
-            Assert.IsType<DataGridViewButtonCell>(grid.Rows[0].Cells[0]);
-            Assert.Equal("x", grid.Rows[0].Cells[0].Value);
+            Assert.IsType<DataGridViewButtonCell>(grid.Rows[0].Cells[1]);
+            Assert.Equal("x", grid.Rows[0].Cells[1].Value);
+            Assert.True(old_cell.ColumnIndex < grid.Rows[0].Cells.Count);
         }
 
         [Fact]

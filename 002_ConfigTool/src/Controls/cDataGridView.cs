@@ -371,12 +371,11 @@ namespace Config_Tool.Controls {
 											c.Style.BackColor = (System.Drawing.Color)row.m_cells[iCI1].m_data;
 										}
 									}
-									DataGridViewCell old_cell = r.Cells[iCI1];
-									r.Cells[iCI1] = c;
-									// Mono inserts the new cell instead of replacing the old one.
-									if(r.Cells.Contains(old_cell)) {
-										r.Cells.Remove(old_cell);
-									}
+									// The old cell is removed before the new one is inserted at its index, so
+									// the old cell keeps a column index inside the row (Mono's setter inserts).
+									r.Cells.RemoveAt(iCI1);
+									r.Cells.Insert(iCI1, c);
+									InvalidateCell(c);
 									c.ReadOnly = row.m_cells[iCI1].m_read_only;
 									c.ToolTipText = row.m_cells[iCI1].m_string_replace;
 								}
