@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Config_Tool;
 using SupportLibrary.ConfigurationHandler;
 using SupportLibrary.File;
@@ -110,15 +111,27 @@ namespace Tests
         public void ChangedPasswordIsStoredAndOnlyItMatches()
         {
             Start();
+            // An MD5 hash as stored before salted hashes were used.
+            cApplicationHub.PasswordHash = cApplicationHub.GetMD5Hash("Lamp-41");
             string before = cApplicationHub.PasswordHash;
             Assert.False(cApplicationHub.ComparePassword("Lamp-42", before));
 
-            // What cChangePasswordDialog does on OK.
-            cApplicationHub.PasswordHash = cApplicationHub.GetMD5Hash("Lamp-42");
+            // The change password dialog, filled in and confirmed; it stores a salted hash.
+            Config_Tool.Dialogs.cChangePasswordDialog dialog = new Config_Tool.Dialogs.cChangePasswordDialog();
+            dialog.Shown += (s, e) =>
+            {
+                dialog.Controls.Find("OldPasswordText", true)[0].Text = "Lamp-41";
+                dialog.Controls.Find("NewPasswordText", true)[0].Text = "Lamp-42";
+                dialog.Controls.Find("NewPasswordRepeatText", true)[0].Text = "Lamp-42";
+                ((Button)dialog.Controls.Find("OKButton", true)[0]).PerformClick();
+            };
+            Assert.Equal(DialogResult.OK, dialog.ShowDialog());
             cApplicationHub.LoadSettings();
 
             string hash = Stored(cApplicationHub.PASSWORD_HASH_ITEM);
             Assert.NotEqual(before, hash);
+            Assert.NotEqual(cApplicationHub.GetMD5Hash("Lamp-42"), hash);
+            Assert.NotEqual(hash, cApplicationHub.GetPasswordHash("Lamp-42"));
             Assert.Equal(hash, cApplicationHub.PasswordHash);
             Assert.True(cApplicationHub.ComparePassword("Lamp-42", hash));
             Assert.False(cApplicationHub.ComparePassword("lamp-42", hash));
@@ -154,6 +167,13 @@ namespace Tests
                 }
                 Assert.Subset(new HashSet<string>(cLanguageHandler.GetLanguageList()), new HashSet<string>(names));
                 Assert.Equal("help_0.pdf", cLanguageHandler.GetHelpFile("Deutsch"));
+
+                // A plain grid's column header is translated too, and the column keeps its name.
+                DataGridView grid = new DataGridView();
+                grid.Columns.Add(new DataGridViewTextBoxColumn { Name = "device", Tag = "DEVICE_TXT_0" });
+                cLanguageHandler.ReplaceRecursive(grid);
+                Assert.Equal("device", grid.Columns[0].Name);
+                Assert.Equal(names[names.Length - 1] + ": Gerät\r\nAppareil", grid.Columns[0].HeaderText);
                 Assert.Equal("Communication", cLanguageHandler.GetLanguageItem("GUI_TXT_2"));
                 Assert.Equal("", cLanguageHandler.GetLanguageItem("NO_SUCH_TXT"));
             }

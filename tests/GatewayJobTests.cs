@@ -336,6 +336,11 @@ namespace Tests
             Assert.Equal(duration + " >= 510 " + minutes, answer(0x04, 255));
             Assert.Equal(battery + " 50 %", answer(0x10, 128));
             Assert.Equal(cLanguageHandler.GetLanguageItem("PROPERTY_GRID_ITEM_TXT_10"), answer(0x18, 128));
+
+            // The periodic poll asks for detection, converter failures and converter monitoring,
+            // then for the ballasts four at a time.
+            Assert.True(Gateway.RequestEmergencyLightUpdates(output.m_number, cTORRILOR.eAccessPriority.LOW, null));
+            Assert.Equal(new[] { "07-00-DC", "07-00-E1", "07-00-E2", "07-00-DD-00" }, DemoGateway.Queued("m_low_priority_access_queue").Take(4).Select(a => BitConverter.ToString(a.GetExtendedConfigurationData())));
         }
     }
 }

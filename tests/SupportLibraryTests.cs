@@ -64,13 +64,14 @@ namespace Tests
                 written.ModifyAddConfig("  last physical address ", "  1.1.20  ");
                 written.ModifyAddConfig("formula", "a=b=c");
                 written.ModifyAddConfig("text", "line one\r\nline two");
+                written.ModifyAddConfig("folder", @"C:\new\rom\\n");
                 written.ModifyAddConfig("empty", "");
                 written.ModifyAddConfig("formula", "x=1");
                 string value = null;
                 Assert.True(written.GetConfig("last physical address", ref value));
                 Assert.Equal("1.1.20", value);
                 Assert.True(written.Store());
-                Assert.Equal(4, File.ReadAllLines(file).Length);
+                Assert.Equal(5, File.ReadAllLines(file).Length);
                 File.AppendAllText(file, "no separator\r\n = orphan value\r\n");
 
                 cConfigurationHandler read = new cConfigurationHandler(file);
@@ -82,6 +83,8 @@ namespace Tests
                 Assert.Equal("x=1", value);
                 Assert.True(read.GetConfig("text", ref value));
                 Assert.Equal("line one\r\nline two", value);
+                Assert.True(read.GetConfig("folder", ref value));
+                Assert.Equal(@"C:\new\rom\\n", value);
                 Assert.True(read.GetConfig("empty", ref value));
                 Assert.Equal("", value);
                 Assert.False(read.GetConfig("Formula", ref value));

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using TORRILOR;
 using TORRILOR.Gateway;
 using Xunit;
@@ -26,6 +28,24 @@ namespace Tests
             Assert.Equal(1, cTORRILOR.m_gateway.NumOutputsSupported);
             Assert.True(cTORRILOR.DisconnectFromDevice());
             Assert.False(cTORRILOR.IsConnected());
+
+            // Disconnecting while the connect thread still sleeps longer than the 2 s it is given
+            // ends that thread.
+            DemoGateway.Init(DemoGateway.Folder());
+            Demo.m_demo_access_thread_sleep = 5000;
+            try
+            {
+                Assert.True(cTORRILOR.ConnectToDevice("Demo", null));
+                Thread connect = (Thread)typeof(cTORRILOR).GetField("m_connect_to_device_thread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Thread.Sleep(100);
+                cTORRILOR.DisconnectFromDevice();
+                Assert.True(connect.Join(1000), "the connect thread still runs");
+                Assert.False(cTORRILOR.IsConnected());
+            }
+            finally
+            {
+                Demo.m_demo_access_thread_sleep = 1;
+            }
         }
 
         [Fact]

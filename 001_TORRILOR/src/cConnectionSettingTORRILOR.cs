@@ -66,7 +66,12 @@ namespace TORRILOR
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equal wrappers compare their settings, so they take the setting's hash.
+            if (IsValid())
+            {
+                return m_setting.GetHashCode();
+            }
+            return 0;
         }
 
         public bool IsValid()

@@ -227,6 +227,7 @@ namespace TORRILOR
                     d.m_using_information_command_12 = m_demo_device.m_using_information_command_12;
                     d.m_set_central_value_capable = m_demo_device.m_set_central_value_capable;
                     d.m_force_unselect_channel_capable = m_demo_device.m_force_unselect_channel_capable;
+                    d.m_emergency_light_detection_capable = m_demo_device.m_emergency_light_detection_capable;
                 }
             }
 
@@ -742,6 +743,7 @@ namespace TORRILOR
                 //
                 m_token = token;
                 m_command = command;
+                m_retries = retries;
 
                 //
                 if (parameters != null &&
@@ -1402,9 +1404,9 @@ namespace TORRILOR
                     try
                     {
                         // The thread gets DEFAULT_POLL_TIMEOUT (2 s) to notice the abort flag
-                        // before it is aborted.
+                        // before it is aborted, also while it sleeps or waits.
                         m_connect_to_device_thread.Join(DEFAULT_POLL_TIMEOUT);
-                        if (m_connect_to_device_thread.ThreadState == System.Threading.ThreadState.Running)
+                        if (m_connect_to_device_thread.IsAlive)
                         {
                             m_connect_to_device_thread.Abort();
                         }

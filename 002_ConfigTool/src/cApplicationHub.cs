@@ -624,9 +624,49 @@ namespace Config_Tool
             return BitConverter.ToString(hash);
         }
 
+        // salted password hash: PASSWORD_HASH_PREFIX, the salt, "$" and the PBKDF2 hash, both in Base64
+        private const string PASSWORD_HASH_PREFIX = "PBKDF2$";
+        private const int PASSWORD_HASH_ITERATIONS = 100000;
+
+        // calculate salted password hash, with a new random salt on each call
+        public static string GetPasswordHash(string password)
+        {
+            byte[] salt = new byte[16];
+            using (System.Security.Cryptography.RandomNumberGenerator random = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                random.GetBytes(salt);
+            }
+
+            return PASSWORD_HASH_PREFIX + Convert.ToBase64String(salt) + "$" + GetPasswordHash(password, salt);
+        }
+
+        private static string GetPasswordHash(string password, byte[] salt)
+        {
+            using (System.Security.Cryptography.Rfc2898DeriveBytes pbkdf2 = new System.Security.Cryptography.Rfc2898DeriveBytes(password ?? "", salt, PASSWORD_HASH_ITERATIONS, System.Security.Cryptography.HashAlgorithmName.SHA256))
+            {
+                return Convert.ToBase64String(pbkdf2.GetBytes(32));
+            }
+        }
+
         // compare password
         public static bool ComparePassword(string password, string password_hash)
         {
+            // salted hash, as the change password dialog stores it
+            if (password_hash != null && password_hash.StartsWith(PASSWORD_HASH_PREFIX))
+            {
+                string[] salt_and_hash = password_hash.Substring(PASSWORD_HASH_PREFIX.Length).Split('$');
+                try
+                {
+                    return salt_and_hash.Length == 2 && GetPasswordHash(password, Convert.FromBase64String(salt_and_hash[0])) == salt_and_hash[1];
+                }
+                catch
+                {
+                    // salt not readable
+                    return false;
+                }
+            }
+
+            // MD5 hash of the default password, or of a password stored before salted hashes
             if (GetMD5Hash(password) == password_hash)
             {
                 return true;
@@ -1967,6 +2007,7 @@ namespace Config_Tool
                 // measure longest name
                 Graphics g = Graphics.FromHwnd(propertyGrid.Handle);
                 SizeF ssize = g.MeasureString(temp_string, propertyGrid.Font);
+                g.Dispose();
 
                 cApplicationHub.MoveSplitter(propertyGrid, Convert.ToInt32(cNumbers.Round(ssize.Width * 1.05)) + iPadding);
             }

@@ -254,7 +254,7 @@ namespace Config_Tool
             // remember old selected tab
             Int32 selected_tab = MainframeTabControl.SelectedIndex;
             TabPage selected_page = null;
-            if (selected_tab < MainframeTabControl.TabCount)
+            if (selected_tab >= 0 && selected_tab < MainframeTabControl.TabCount)
             {
                 selected_page = MainframeTabControl.TabPages[selected_tab];
             }
@@ -740,6 +740,7 @@ namespace Config_Tool
                 // report
                 cTORRILOR.m_gateway.ExportGatewayInformations(test.FileName);
             }
+            test.Dispose();
         }
 
         private void MenuItem_Communication_Click(object sender, EventArgs e)

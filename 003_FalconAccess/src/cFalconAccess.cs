@@ -129,6 +129,11 @@ namespace FalconAccess
                             CloseKNXInterface();
                         }
                     }
+                    else
+                    {
+                        // A failed setup releases the connection object in the same way.
+                        CloseKNXInterface();
+                    }
                 }
             }
             return false;
@@ -137,10 +142,11 @@ namespace FalconAccess
 
         public static bool CloseKNXInterface()
         {
-            // Property and group access objects are built on this connection, so they are released
-            // before the connection itself.
+            // Property, group and memory access objects are built on this connection, so they are
+            // released before the connection itself.
             ClosePropertyAccess();
             CloseGroupAccess();
+            CloseMemoryAccess();
             // The flag is cleared before the COM object is released, so IsConnected and the
             // Is...Opened properties already report false while the teardown is still running.
             m_connection_opened = false;
@@ -903,9 +909,10 @@ namespace FalconAccess
             // Needs an active connection, but not property or group access.
             if (m_p_active_connection != null)
             {
+                object p_network_management = null;
                 try
                 {
-                    object p_network_management = cEIBAInteropWrapper.CreateNetworkManagementClass(m_p_active_connection);
+                    p_network_management = cEIBAInteropWrapper.CreateNetworkManagementClass(m_p_active_connection);
                     object addresses = cEIBAInteropWrapper.NetworkManagementClassIndividualAddressRead(p_network_management);
                     if (addresses == null)
                     {
@@ -951,6 +958,18 @@ namespace FalconAccess
                 catch (Exception)
                 {
                 }
+                finally
+                {
+                    // The network management object is only needed for this search.
+                    if (p_network_management != null)
+                    {
+                        try
+                        {
+                            Marshal.ReleaseComObject(p_network_management);
+                        }
+                        catch { }
+                    }
+                }
             }
             return false;
         }
@@ -962,6 +981,7 @@ namespace FalconAccess
 
         private static object m_p_memory_access = null;
         private static bool m_memory_opened = false;
+        private static object m_memory_access_lock = new object();
 
 
         /// <summary>
@@ -995,18 +1015,22 @@ namespace FalconAccess
 
         public static bool CloseMemoryAccess()
         {
-            // The flag is cleared first, so IsMemoryOpened turns false before the COM object is
-            // released.
-            m_memory_opened = false;
-            if (m_p_memory_access != null)
+            // The same lock as AccessMemory, so an in-flight memory read or write finishes before
+            // the object is released. The flag is cleared first, so IsMemoryOpened turns false
+            // before the COM object is released.
+            lock (m_memory_access_lock)
             {
-                try
+                m_memory_opened = false;
+                if (m_p_memory_access != null)
                 {
-                    Marshal.ReleaseComObject(m_p_memory_access);
-                    GC.Collect();
+                    try
+                    {
+                        Marshal.ReleaseComObject(m_p_memory_access);
+                        GC.Collect();
+                    }
+                    catch { }
+                    m_p_memory_access = null;
                 }
-                catch { }
-                m_p_memory_access = null;
             }
 
             return true;
@@ -1015,25 +1039,33 @@ namespace FalconAccess
 
         /// <summary>
         /// Reads ask for number_of_bytes_to_read bytes at address and put the result in value.
-        /// Writes send value as it is to address and return true only when the interop reports
+        /// Writes send value as it is to address. Both return true only when the interop reports
         /// success.
         /// </summary>
         public static bool AccessMemory(bool read, int address, ref object value, int number_of_bytes_to_read)
         {
-            if (IsMemoryOpened)
+            lock (m_memory_access_lock)
             {
-                if (cEIBAInteropWrapper.GetMemoryAccessClassConnection(m_p_memory_access) != null)
+                if (IsMemoryOpened)
                 {
-                    if (read)
+                    if (cEIBAInteropWrapper.GetMemoryAccessClassConnection(m_p_memory_access) != null)
                     {
-                        object data = cEIBAInteropWrapper.ReadMemoryAccess(m_p_memory_access, address, number_of_bytes_to_read);
-                        value = data;
-                    }
-                    else
-                    {
-                        if (cEIBAInteropWrapper.WriteMemoryAccess(m_p_memory_access, address, value))
+                        if (read)
                         {
-                            return true;
+                            object data = cEIBAInteropWrapper.ReadMemoryAccess(m_p_memory_access, address, number_of_bytes_to_read);
+                            value = data;
+                            // The wrapper gives null when the driver read failed.
+                            if (data != null)
+                            {
+                                return true;
+                            }
+                        }
+                        else
+                        {
+                            if (cEIBAInteropWrapper.WriteMemoryAccess(m_p_memory_access, address, value))
+                            {
+                                return true;
+                            }
                         }
                     }
                 }

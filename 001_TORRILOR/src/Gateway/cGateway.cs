@@ -3092,6 +3092,7 @@ namespace TORRILOR.Gateway
                 data[1] = 0xE2;
                 cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
+                cTORRILOR.AddAccess(access1, priority);
                 cTORRILOR.AddAccess(access2, priority);
 
                 // Emergency data comes back 4 ballasts per reply, so one request is made per 4.

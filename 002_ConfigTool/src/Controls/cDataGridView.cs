@@ -209,9 +209,11 @@ namespace Config_Tool.Controls {
 					r.HeaderCell.ToolTipText = row.m_string_replace;
 					r.HeaderCell.Style.Alignment = row.m_header_alignment;
 					for(int iCI1 = 0; iCI1 < row.m_cells.Length; iCI1++) {
-						// A null entry adds no cell, so every later cell moves one column to the
-						// left in the new row.
-						if(row.m_cells[iCI1] != null) {
+						// A null entry adds an empty cell, so every later cell keeps its column,
+						// as in ModifyRow.
+						if(row.m_cells[iCI1] == null) {
+							r.Cells.Add(new DataGridViewTextBoxCell());
+						} else {
 							DataGridViewCell c = null;
 							if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewButtonCell)) {
 								c = new DataGridViewButtonCell();
@@ -224,16 +226,15 @@ namespace Config_Tool.Controls {
 							} else if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewComboBoxCell)) {
 								DataGridViewComboBoxCell box = new DataGridViewComboBoxCell();
 								// A colour as the first item of the list becomes the drop-down's
-								// back colour and is removed from the caller's list itself, so
-								// passing the same description again fills the items without the
-								// colour. Example: [Red, "A", "B"] gives a red box with items A
-								// and B, and leaves ["A", "B"] behind.
+								// back colour and is skipped; the caller's list stays as it is.
+								// Example: [Red, "A", "B"] gives a red box with items A and B.
 								if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+									int first_item = 0;
 									if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
 										box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
-										(row.m_cells[iCI1].m_data as List<object>).RemoveAt(0);
+										first_item = 1;
 									}
-									box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).ToArray());
+									box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
 								}
 								// The value is assigned only when it is one of the items, so a
 								// value outside the list leaves the drop-down empty.
@@ -310,14 +311,13 @@ namespace Config_Tool.Controls {
 											box.Items.Clear();
 											if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
 												// Same colour rule as in AddRow: the leading colour
-												// is taken out of the caller's list, so reusing the
-												// description a second time no longer sets the back
-												// colour.
+												// is skipped, and the caller's list stays as it is.
+												int first_item = 0;
 												if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
 													box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
-													(row.m_cells[iCI1].m_data as List<object>).RemoveAt(0);
+													first_item = 1;
 												}
-												box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).ToArray());
+												box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
 											}
 											if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
 												box.Value = row.m_cells[iCI1].m_value;
@@ -350,11 +350,12 @@ namespace Config_Tool.Controls {
 										box.Value = null;
 										box.Items.Clear();
 										if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+											int first_item = 0;
 											if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
 												box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
-												(row.m_cells[iCI1].m_data as List<object>).RemoveAt(0);
+												first_item = 1;
 											}
-											box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).ToArray());
+											box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
 										}
 										if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
 											box.Value = row.m_cells[iCI1].m_value;
@@ -382,8 +383,10 @@ namespace Config_Tool.Controls {
 							}
 						} else {
 							// Positions past the current cell count are appended; a null entry
-							// here adds nothing, so the following cells shift left.
-							if(row.m_cells[iCI1] != null) {
+							// here adds an empty cell, so the following cells keep their column.
+							if(row.m_cells[iCI1] == null) {
+								r.Cells.Add(new DataGridViewTextBoxCell());
+							} else {
 								DataGridViewCell c = null;
 								if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewButtonCell)) {
 									c = new DataGridViewButtonCell();
@@ -396,11 +399,12 @@ namespace Config_Tool.Controls {
 									box.Value = null;
 									box.Items.Clear();
 									if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+										int first_item = 0;
 										if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
 											box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
-											(row.m_cells[iCI1].m_data as List<object>).RemoveAt(0);
+											first_item = 1;
 										}
-										box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).ToArray());
+										box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
 									}
 									if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
 										box.Value = row.m_cells[iCI1].m_value;

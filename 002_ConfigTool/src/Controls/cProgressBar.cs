@@ -224,6 +224,7 @@ namespace Config_Tool.Controls
             {
                 e.Graphics.DrawString(this.Text, this.TextFont, b, rect, format);
             }
+            format.Dispose();
         }
     }
 }

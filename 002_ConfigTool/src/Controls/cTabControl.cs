@@ -60,6 +60,7 @@ namespace Config_Tool.Controls
                 {
                     buffergraphics.Clear(Color.FromKnownColor(KnownColor.Control));
                 }
+                buffergraphics.Dispose();
                 if (tab_rectangle.Width > 0 && tab_rectangle.Height > 0)
                 {
                     DrawToBitmap(m_buffer, new Rectangle(0, 0, Width, tab_rectangle.Height));
@@ -79,7 +80,12 @@ namespace Config_Tool.Controls
             if (Width > 0 && Height > 0)
             {
                 // A new bitmap is needed on every resize because the buffer must match the client
-                // size; a zero-sized bitmap would throw, so that case keeps the old buffer.
+                // size; a zero-sized bitmap would throw, so that case keeps the old buffer. The
+                // old buffer is released first.
+                if (m_buffer != null)
+                {
+                    m_buffer.Dispose();
+                }
                 m_buffer = new Bitmap(Width, Height);
             }
         }
@@ -99,6 +105,7 @@ namespace Config_Tool.Controls
                     // header; derived types and all other pages use the default back colour.
                     if (tab_page.GetType() == typeof(cTabPage) && ((cTabPage)tab_page).HeaderColor != Color.Transparent)
                     {
+                        back_brush.Dispose();
                         back_brush = new SolidBrush(((cTabPage)tab_page).HeaderColor);
                         use_default_color = false;
                     }
@@ -132,6 +139,7 @@ namespace Config_Tool.Controls
                         bounds = new Rectangle(bounds.X, bounds.Y + bounds.Height - 7, bounds.Width, 7);
                         LinearGradientBrush gb = new LinearGradientBrush(new Point(0, bounds.Top - 1), new Point(0, bounds.Bottom), back_brush.Color, m_back_brush_default.Color);
                         e.Graphics.FillRectangle(gb, bounds);
+                        gb.Dispose();
                     }
 
                     // TabPage Text
@@ -153,6 +161,7 @@ namespace Config_Tool.Controls
                     {
                         f.Dispose();
                         back_brush.Dispose();
+                        fb.Dispose();
                     }
                     else
                     {

@@ -700,6 +700,14 @@ namespace Config_Tool.Dialogs
                     m_emergency_test_is_active = m_converter.m_ballast.EmergencyTestActive;
                     m_emergency_test_type = m_converter.m_ballast.EmergencyTestType;
                 }
+                else
+                {
+                    // Without a ballast the values are cleared, so no earlier converter's results
+                    // are shown for this one.
+                    m_results = null;
+                    m_emergency_test_is_active = null;
+                    m_emergency_test_type = null;
+                }
             }
             else
             {

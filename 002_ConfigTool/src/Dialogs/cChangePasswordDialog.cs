@@ -22,7 +22,7 @@ namespace Config_Tool.Dialogs
       DialogResult dialog_result = base.ShowDialog();
       if (dialog_result == DialogResult.OK)
       {
-        cApplicationHub.PasswordHash = cApplicationHub.GetMD5Hash(NewPasswordText.Text);
+        cApplicationHub.PasswordHash = cApplicationHub.GetPasswordHash(NewPasswordText.Text);
       }
       return dialog_result;
     }

@@ -232,14 +232,14 @@ namespace Config_Tool.Dialogs
                 int g = color_l.G;
                 int b = color_l.B;
             
-                // Fades from Highlight toward white as progress grows; the divisors below 255
-                // overshoot past 100 %, e.g. r=0 at 100 % gives 255/180*100 ≈ 142, and a high
-                // channel can exceed 255. The end states override the colour afterwards.
+                // Fades from Highlight toward white as progress grows; e.g. r=0 at 100 % gives
+                // 255/180*100 ≈ 142. The error progress -1 would take a channel of 0 below 0, so
+                // each channel is kept within 0-255. The end states override the colour afterwards.
                 r = Convert.ToInt32(cNumbers.Round((255 -  r)/(double)180 * (m_progress_value) + r));
                 g = Convert.ToInt32(cNumbers.Round((255 -  g)/(double)140 * (m_progress_value) + g));
                 b = Convert.ToInt32(cNumbers.Round((255 -  b)/(double)120 * (m_progress_value) + b));
             
-                ProgressBar.ForeColor = System.Drawing.Color.FromArgb(r, g, b);
+                ProgressBar.ForeColor = System.Drawing.Color.FromArgb(cNumbers.Clip(r, 255, 0), cNumbers.Clip(g, 255, 0), cNumbers.Clip(b, 255, 0));
             }
 
             if(m_progress_value < 0 || m_abort_type > -1)

@@ -564,7 +564,7 @@ namespace Config_Tool.Tabs
             this.DoubleBuffered = true;
             this.Name = "cLightsensorTab";
             this.Size = new Size(616, 300);
-            this.Tag = "LIGHTSENSOR_TXT_0";
+            this.Tag = "EMERGENCY_TXT_0";
             ((ISupportInitialize)this.GroupsGrid).EndInit();
             this.ResumeLayout(false);
         }

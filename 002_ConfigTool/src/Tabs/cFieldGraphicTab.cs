@@ -1361,6 +1361,16 @@ namespace Config_Tool.Tabs
                 this.m_current_group_field_dimensions.SetArea(0, 0, w, h);
             }
 
+            // The brushes of the last calculation are released before they are replaced. A resize
+            // during construction comes here before InitDrawing has made the first ones.
+            foreach (Brush old_brush in new Brush[] { this.m_field_brush, this.m_error_brush, this.m_field_group_brush, this.m_error_group_brush })
+            {
+                if (old_brush != null)
+                {
+                    old_brush.Dispose();
+                }
+            }
+
             // A gradient brush over a zero-height span would fail, so solid brushes stand in when
             // there is no usable tile size.
             if (this.m_current_ballast_field_dimensions.m_area.Width == 0 || this.m_current_ballast_field_dimensions.m_area.Height == 0)

@@ -1124,10 +1124,14 @@ namespace Config_Tool.Tabs
         /// <param name="disposing">True, wenn verwaltete Ressourcen gelöscht werden sollen</param>
         protected override void Dispose(bool disposing)
         {
-            // m_calibration_select_dialog is not part of components, so it is not disposed here.
+            // m_calibration_select_dialog is not part of components, so it is disposed by itself.
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (m_calibration_select_dialog != null))
+            {
+                m_calibration_select_dialog.Dispose();
             }
             base.Dispose(disposing);
         }

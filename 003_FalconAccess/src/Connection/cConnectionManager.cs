@@ -119,12 +119,12 @@ namespace FalconAccess.Connection {
         }
 
         /// <summary>
-        /// Equals is overridden but the hash stays reference-based, so two equal settings can hash
-        /// differently and are not reliable keys in a dictionary or hash set.
+        /// Built from the name and guid, the two fields Equals compares, so equal settings hash
+        /// alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (m_name ?? "").GetHashCode() ^ m_guidEdi.GetHashCode();
         }
 
         /// <summary>

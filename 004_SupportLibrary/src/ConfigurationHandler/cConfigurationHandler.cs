@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.IO;
 
 namespace SupportLibrary.ConfigurationHandler
@@ -73,9 +74,9 @@ namespace SupportLibrary.ConfigurationHandler
                         // Check format.
                         if ((split_data.Length == 2) && !split_data[0].Equals(""))
                         {
-                            // Apply trick to allow store new lines, new lines are stored as \n.
-                            split_data[1] = split_data[1].Replace("\\r", "\r");
-                            split_data[1] = split_data[1].Replace("\\n", "\n");
+                            // Apply trick to allow store new lines, new lines are stored as \n and
+                            // backslashes as \\, read in one pass so "\\n" stays a backslash and an n.
+                            split_data[1] = Regex.Replace(split_data[1], @"\\([\\rn])", m => m.Groups[1].Value == "r" ? "\r" : (m.Groups[1].Value == "n" ? "\n" : "\\"));
 
                             // Store read data.
                             ModifyAddConfig(split_data[0], split_data[1]);
@@ -129,6 +130,7 @@ namespace SupportLibrary.ConfigurationHandler
             // Write data to file.
             if (sw != null)
             {
+                bool written = true;
                 try
                 {
                     // Write data.
@@ -144,14 +146,13 @@ namespace SupportLibrary.ConfigurationHandler
                 }
                 catch
                 {
-                    // Do nothing.
+                    // A failed write or flush leaves the file incomplete.
+                    written = false;
                 }
 
                 // Close file.
                 sw.Close();
-                // Returns true even if a write failed inside the try block, because that exception
-                // is swallowed.
-                return true;
+                return written;
             }
 
             return false;
@@ -336,13 +337,15 @@ namespace SupportLibrary.ConfigurationHandler
             }
 
             /// <summary>
-            /// Produces the name=value line, escaping CR and LF so the entry stays on one line;
-            /// Load reverses this.
+            /// Produces the name=value line, escaping backslashes, CR and LF so the entry stays on
+            /// one line and reads back unchanged; Load reverses this.
             /// </summary>
             public override string ToString()
             {
-                // Apply trick to allow store new lines, new lines are stored as \n.
-                string result = m_value.Replace("\r", "\\r");
+                // Apply trick to allow store new lines, new lines are stored as \n and backslashes
+                // as \\.
+                string result = m_value.Replace("\\", "\\\\");
+                result = result.Replace("\r", "\\r");
                 result = result.Replace("\n", "\\n");
                 return m_name + SPLIT_STRING[0] + result;
             }

@@ -204,8 +204,8 @@ namespace SupportLibrary.LanguageHandler
                     }
                 }
 
-                // Special DataGridView
-                if (c.GetType().IsSubclassOf(typeof(DataGridView)))
+                // Special DataGridView, and controls derived from it
+                if (c is DataGridView)
                 {
                     // Columns
                     foreach (DataGridViewColumn column in ((DataGridView)c).Columns)
@@ -275,8 +275,8 @@ namespace SupportLibrary.LanguageHandler
             // Do translation.
             if (dgvc != null)
             {
-                // Do translation of control.
-                dgvc.Name = GetLanguageItem(dgvc);
+                // Do translation of the header text; the column name stays for lookups.
+                dgvc.HeaderText = GetLanguageItem(dgvc);
             }
         }
 
@@ -499,7 +499,7 @@ namespace SupportLibrary.LanguageHandler
                     }
                 }
                 // Return data grid view image column header text.
-                return dgvc.Name;
+                return dgvc.HeaderText;
             }
             return "";
         }

@@ -23,27 +23,37 @@ namespace SupportLibrary.LogConsole
                 return false;
             }
 
-            try
+            // The same lock as Output, so no line is written while the writer is swapped.
+            lock (debug_lock)
             {
-                // Close first.
-                if (log_writer != null)
+                try
                 {
-                    log_writer.Flush();
-                    log_writer.Close();
+                    // Close first; the file is closed even when the flush fails.
+                    if (log_writer != null)
+                    {
+                        try
+                        {
+                            log_writer.Flush();
+                        }
+                        finally
+                        {
+                            log_writer.Close();
+                        }
+                        log_writer = null;
+                    }
+
+                    // Open file.
+                    log_writer = new StreamWriter(log_file, true);
+                    // The seek ensures writes start at the current end of the file.
+                    log_writer.BaseStream.Seek(0, SeekOrigin.End);
+
+                    return true;
+                }
+                catch
+                {
+                    // Error open file.
                     log_writer = null;
                 }
-
-                // Open file.
-                log_writer = new StreamWriter(log_file, true);
-                // The seek ensures writes start at the current end of the file.
-                log_writer.BaseStream.Seek(0, SeekOrigin.End);
-
-                return true;
-            }
-            catch
-            {
-                // Error open file.
-                log_writer = null;
             }
 
             return false;
@@ -60,21 +70,31 @@ namespace SupportLibrary.LogConsole
                 return false;
             }
 
-            try
+            // The same lock as Output, so no line is written while the writer is closed.
+            lock (debug_lock)
             {
-                if (log_writer != null)
+                try
                 {
-                    // Flush and close.
-                    log_writer.Flush();
-                    log_writer.Close();
+                    if (log_writer != null)
+                    {
+                        // Flush and close; the file is closed even when the flush fails.
+                        try
+                        {
+                            log_writer.Flush();
+                        }
+                        finally
+                        {
+                            log_writer.Close();
+                        }
+                        log_writer = null;
+                    }
+                    return true;
+                }
+                catch
+                {
+                    // Error close file.
                     log_writer = null;
                 }
-                return true;
-            }
-            catch
-            {
-                // Error close file.
-                log_writer = null;
             }
 
             return false;

@@ -16,8 +16,8 @@ namespace SupportLibrary.MessageBox
         private const int BTN_HEIGHT = 23;
         /// <summary>
         /// default_button picks which button gets focus: null or 0 selects the first button, any
-        /// other value selects the second. The form is not disposed here, so each call leaves its
-        /// controls to the garbage collector.
+        /// other value selects the second. The form, its controls and the icon bitmap are released
+        /// once the dialog has closed.
         /// </summary>
         static public DialogResult Show(string text, string title, MessageBoxButtons button, MessageBoxIcon icon, int? default_button)
         {
@@ -175,7 +175,14 @@ namespace SupportLibrary.MessageBox
 
             // Blocks until a button is clicked or the window is closed; closing with the title bar
             // returns Cancel.
-            return form.ShowDialog();
+            DialogResult result = form.ShowDialog();
+            // The label does not own its image, so the icon bitmap is released with the form.
+            if (icon_pictture.Image != null)
+            {
+                icon_pictture.Image.Dispose();
+            }
+            form.Dispose();
+            return result;
         }
 
         /// <summary>
@@ -331,7 +338,13 @@ namespace SupportLibrary.MessageBox
                 ok_btn.Select();
             }
 
-            return form.ShowDialog();
+            DialogResult result = form.ShowDialog();
+            if (icon_pictture.Image != null)
+            {
+                icon_pictture.Image.Dispose();
+            }
+            form.Dispose();
+            return result;
         }
     }
 }

@@ -126,6 +126,9 @@ namespace SupportLibrary.Reflection
                 {
                     return class_instance_interface.Equals(interface_type);
                 }
+                // A short name shared by several interfaces (such as two closed forms of one
+                // generic interface) finds none, so the exact Type is looked for among them all.
+                return Array.IndexOf(class_type.GetInterfaces(), interface_type) >= 0;
             }
             return false;
         }
