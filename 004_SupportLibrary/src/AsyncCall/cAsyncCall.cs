@@ -90,7 +90,7 @@ namespace SupportLibrary.AsyncCall
             m_result = null;
 
             // Save method.
-            m_method1 = method;
+            m_void_method = method;
             index = 0;
             // Start invoke.
             StartInvoke();
@@ -105,7 +105,7 @@ namespace SupportLibrary.AsyncCall
             m_result = null;
 
             // Save method.
-            m_method2 = method;
+            m_void_method_object = method;
             m_arg = arg;
             index = 1;
             // Start invoke.
@@ -122,7 +122,7 @@ namespace SupportLibrary.AsyncCall
             m_result = null;
 
             // Save method.
-            m_method3 = method;
+            m_object_method_object = method;
             m_arg = arg;
             index = 2;
             // Start invoke.
@@ -139,7 +139,7 @@ namespace SupportLibrary.AsyncCall
             m_result = null;
 
             // Save method.
-            m_method4 = method;
+            m_void_method_object_array = method;
             m_arg_array = arg;
             index = 3;
             // Start invoke.
@@ -158,27 +158,27 @@ namespace SupportLibrary.AsyncCall
             switch (index)
             {
                 case 0:
-                    if (m_method1 != null)
+                    if (m_void_method != null)
                     {
-                        m_ar = m_method1.BeginInvoke(null, null);
+                        m_ar = m_void_method.BeginInvoke(null, null);
                     }
                     break;
                 case 1:
-                    if (m_method2 != null)
+                    if (m_void_method_object != null)
                     {
-                        m_ar = m_method2.BeginInvoke(m_arg, null, null);
+                        m_ar = m_void_method_object.BeginInvoke(m_arg, null, null);
                     }
                     break;
                 case 2:
-                    if (m_method3 != null)
+                    if (m_object_method_object != null)
                     {
-                        m_ar = m_method3.BeginInvoke(m_arg, null, null);
+                        m_ar = m_object_method_object.BeginInvoke(m_arg, null, null);
                     }
                     break;
                 case 3:
-                    if (m_method4 != null)
+                    if (m_void_method_object_array != null)
                     {
-                        m_ar = m_method4.BeginInvoke(m_arg_array, null, null);
+                        m_ar = m_void_method_object_array.BeginInvoke(m_arg_array, null, null);
                     }
                     break;
                 default:
@@ -225,18 +225,18 @@ namespace SupportLibrary.AsyncCall
                 switch (async.index)
                 {
                     case 0:
-                        async.m_method1.EndInvoke(async.m_ar);
+                        async.m_void_method.EndInvoke(async.m_ar);
                         break;
                     case 1:
-                        async.m_method2.EndInvoke(async.m_ar);
+                        async.m_void_method_object.EndInvoke(async.m_ar);
                         break;
                     case 2:
                         // A null result here cannot be told apart from the void forms or from a
                         // call that never started.
-                        async.m_result = async.m_method3.EndInvoke(async.m_ar);
+                        async.m_result = async.m_object_method_object.EndInvoke(async.m_ar);
                         break;
                     case 3:
-                        async.m_method4.EndInvoke(async.m_ar);
+                        async.m_void_method_object_array.EndInvoke(async.m_ar);
                         break;
                 }
                 return async.m_result;
@@ -273,10 +273,10 @@ namespace SupportLibrary.AsyncCall
         }
 
         // Variables.
-        private dVoidMethod m_method1;
-        private dVoidMethodObject m_method2;
-        private dObjectMethodObject m_method3;
-        private dVoidMethodObjectArray m_method4;
+        private dVoidMethod m_void_method;
+        private dVoidMethodObject m_void_method_object;
+        private dObjectMethodObject m_object_method_object;
+        private dVoidMethodObjectArray m_void_method_object_array;
         private object m_arg;
         private object[] m_arg_array;
         private object m_result;
