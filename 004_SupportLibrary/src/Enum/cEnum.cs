@@ -22,8 +22,7 @@ namespace SupportLibrary.Enum
             {
                 try
                 {
-                    object enumeration = System.Enum.ToObject(t, value);
-                    return enumeration;
+                    return System.Enum.ToObject(t, value);
                 }
                 catch
                 {
@@ -96,8 +95,7 @@ namespace SupportLibrary.Enum
             {
                 try
                 {
-                    object enumeration = System.Enum.Parse(t, value, ignore_case);
-                    return enumeration;
+                    return System.Enum.Parse(t, value, ignore_case);
                 }
                 catch
                 {

@@ -171,9 +171,7 @@ namespace SupportLibrary.File
             //使用する検索パータンは"*search_pattern"でお願いします。
             if (Directory.Exists(path))
             {
-                string[] filepath = Directory.GetFiles(path, search_pattern);
-
-                return filepath;
+                return Directory.GetFiles(path, search_pattern);
             }
 
             return null;

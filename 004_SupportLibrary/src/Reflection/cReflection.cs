@@ -214,8 +214,7 @@ namespace SupportLibrary.Reflection
             {
                 // Exceptions thrown by the target arrive wrapped in TargetInvocationException. A
                 // wrong argument count or type throws here as well.
-                object result = method_info.Invoke(instance, parameters);
-                return result;
+                return method_info.Invoke(instance, parameters);
             }
             throw new Exception("Unknown function.");
         }
@@ -304,8 +303,7 @@ namespace SupportLibrary.Reflection
             }
             if (field_info != null)
             {
-                object result = field_info.GetValue(instance);
-                return result;
+                return field_info.GetValue(instance);
             }
             // A missing field throws, while a failed set in SetValue only returns false.
             throw new Exception("Unknown field.");
@@ -485,8 +483,7 @@ namespace SupportLibrary.Reflection
                 if (property_info.CanRead)
                 {
                     // The null index argument means indexed properties throw here.
-                    object result = property_info.GetValue(instance, null);
-                    return result;
+                    return property_info.GetValue(instance, null);
                 }
                 else
                 {
