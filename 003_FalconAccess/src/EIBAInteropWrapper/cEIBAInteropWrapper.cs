@@ -80,8 +80,7 @@ namespace FalconAccess.EIBAInteropWrapper {
                 connection_manager_class = SupportLibrary.Reflection.cReflection.CreateInstance(m_ConnectionManagerClass);
                 // Opens the driver's connection manager dialog. The arguments are passed straight
                 // to the driver's GetConnection.
-                object edi_setting = SupportLibrary.Reflection.cReflection.InvokeMethod("GetConnection", new object[] { "", 1 }, connection_manager_class);
-                return edi_setting;
+                return SupportLibrary.Reflection.cReflection.InvokeMethod("GetConnection", new object[] { "", 1 }, connection_manager_class);
             }
             catch (System.Exception)
             {
@@ -370,8 +369,7 @@ namespace FalconAccess.EIBAInteropWrapper {
 
             try
             {
-                object read_data = SupportLibrary.Reflection.cReflection.InvokeMethod("Read", new object[] { object_index, property_id, GetEIBAPropertyDataType(property_data_type), start_index, num_elements }, property_access_class_instance);
-                return read_data;
+                return SupportLibrary.Reflection.cReflection.InvokeMethod("Read", new object[] { object_index, property_id, GetEIBAPropertyDataType(property_data_type), start_index, num_elements }, property_access_class_instance);
             }
             catch (System.Exception)
             {
@@ -481,8 +479,7 @@ namespace FalconAccess.EIBAInteropWrapper {
             try
             {
                 // Waits for the answer; an exception or a timeout gives null.
-                object read_data = SupportLibrary.Reflection.cReflection.InvokeMethod("ReadSync", new object[] { group_address, GetEIBAPriority(priority), routing_count }, group_access_class_instance);
-                return read_data;
+                return SupportLibrary.Reflection.cReflection.InvokeMethod("ReadSync", new object[] { group_address, GetEIBAPriority(priority), routing_count }, group_access_class_instance);
             }
             catch (System.Exception)
             {
@@ -580,8 +577,7 @@ namespace FalconAccess.EIBAInteropWrapper {
 
             try
             {
-                object individual_address = SupportLibrary.Reflection.cReflection.InvokeMethod("IndividualAddressRead", (object[])null, network_management_class_instance);
-                return individual_address;
+                return SupportLibrary.Reflection.cReflection.InvokeMethod("IndividualAddressRead", (object[])null, network_management_class_instance);
             }
             catch (System.Exception)
             {
@@ -635,8 +631,7 @@ namespace FalconAccess.EIBAInteropWrapper {
             {
                 // The driver takes the count first and then the address, which is the reverse of
                 // this method's parameters.
-                object read_data = SupportLibrary.Reflection.cReflection.InvokeMethod("Read", new object[] { number_of_bytes_to_read, address }, memory_access_class_instance);
-                return read_data;
+                return SupportLibrary.Reflection.cReflection.InvokeMethod("Read", new object[] { number_of_bytes_to_read, address }, memory_access_class_instance);
             }
             catch (System.Exception)
             {
