@@ -1102,16 +1102,16 @@ namespace TORRILOR
             m_config_handler = new cConfigurationHandler(cfg_file_name);
 
             //
-            DirectoryInfo DInfo = new DirectoryInfo(device_description_path);
+            DirectoryInfo l_description_folder = new DirectoryInfo(device_description_path);
             // Every *.dsc file in the folder is a candidate device description. Files that fail to
             // load are skipped, and the list is rebuilt on each Init.
-            FileInfo[] FI = DInfo.GetFiles("*.dsc");
+            FileInfo[] l_description_files = l_description_folder.GetFiles("*.dsc");
             m_device_description_list.Clear();
-            if (FI != null)
+            if (l_description_files != null)
             {
-                foreach (FileInfo Info in FI)
+                foreach (FileInfo l_description_file in l_description_files)
                 {
-                    cConfigurationHandler l_description_handler = new cConfigurationHandler(Info.FullName);
+                    cConfigurationHandler l_description_handler = new cConfigurationHandler(l_description_file.FullName);
                     if (l_description_handler.Load())
                     {
                         m_device_description_list.Add(l_description_handler);
