@@ -48,7 +48,7 @@ namespace TORRILOR
                 // the wrapped setting's Equals.
                 if (object.ReferenceEquals(obj.GetType(), GetType()))
                 {
-                    return m_setting.Equals((object) ((cConnectionSettingTORRILOR) obj).m_setting);
+                    return m_setting.Equals(((cConnectionSettingTORRILOR) obj).m_setting);
                 }
                 return m_setting.Equals(obj);
             }
@@ -76,7 +76,7 @@ namespace TORRILOR
 
         public bool IsValid()
         {
-            return (((object) m_setting != null) && m_setting.IsValid());
+            return ((m_setting != null) && m_setting.IsValid());
         }
 
         public override string ToString()
