@@ -19,25 +19,25 @@ namespace TORRILOR
         {
             // An unparsable or null identifier becomes the all-zero Guid and bad flags become 0,
             // so building from stored text never throws.
-            Guid device;
+            Guid parsed_guid;
             try
             {
-                device = new Guid(guid);
+                parsed_guid = new Guid(guid);
             }
             catch
             {
-                device = new Guid();
+                parsed_guid = new Guid();
             }
-            int args;
+            int parsed_flags;
             try
             {
-                args = Convert.ToInt32(flags);
+                parsed_flags = Convert.ToInt32(flags);
             }
             catch
             {
-                args = 0;
+                parsed_flags = 0;
             }
-            m_setting = new FalconAccess.Connection.cConnectionSetting(name, device, parameters, args);
+            m_setting = new FalconAccess.Connection.cConnectionSetting(name, parsed_guid, parameters, parsed_flags);
         }
 
         public override bool Equals(object obj)
