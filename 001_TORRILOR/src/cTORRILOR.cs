@@ -1874,7 +1874,7 @@ namespace TORRILOR
                                     }
                                     else
                                     {
-                                        l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_group_number << 4) & 0xF0)), (byte)(0x00), (byte)l_random.Next(0xFF), 0, 0, 0, 0, 0, 0 };
+                                        l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_group_number << 4) & 0xF0)), 0x00, (byte)l_random.Next(0xFF), 0, 0, 0, 0, 0, 0 };
                                     }
                                     m_gateway.UpdateGateway(l_access);
 
@@ -2215,9 +2215,9 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdd, (byte)l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdd, l_emg_number }, 0, null);
                                     l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
-                                    l_access.m_read_data = new byte[] { l_output_number, (byte)l_emg_number, (byte)l_random.Next(0xFF), 0x32, 0x64, 0xC8, 0, 0, 0 };
+                                    l_access.m_read_data = new byte[] { l_output_number, l_emg_number, (byte)l_random.Next(0xFF), 0x32, 0x64, 0xC8, 0, 0, 0 };
                                     m_gateway.UpdateGateway(l_access);
 
                                     //
@@ -2236,9 +2236,9 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xde, (byte)l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xde, l_emg_number }, 0, null);
                                     l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
-                                    l_access.m_read_data = new byte[] { l_output_number, (byte)l_emg_number, (byte)l_random.Next(0xFF), 0x32, 0x64, 0xC8, 0, 0, 0 };
+                                    l_access.m_read_data = new byte[] { l_output_number, l_emg_number, (byte)l_random.Next(0xFF), 0x32, 0x64, 0xC8, 0, 0, 0 };
                                     m_gateway.UpdateGateway(l_access);
 
                                     //
@@ -2412,7 +2412,7 @@ namespace TORRILOR
                     if (m_connection_progress_notify_callback != null)
                     {
                         //
-                        cAsyncCall.BeginInvoke(m_connection_progress_notify_callback, Convert.ToDouble(25.0 * i / 50.0) + 15.0, m_connection_progress_text[3]);
+                        cAsyncCall.BeginInvoke(m_connection_progress_notify_callback, 25.0 * i / 50.0 + 15.0, m_connection_progress_text[3]);
                     }
                 }
                 
@@ -3312,7 +3312,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdd, (byte)l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdd, l_emg_number }, 0, null);
                                     l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                     m_gateway.UpdateGateway(l_access);
 
@@ -3329,7 +3329,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xde, (byte)l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xde, l_emg_number }, 0, null);
                                     l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                     m_gateway.UpdateGateway(l_access);
 
