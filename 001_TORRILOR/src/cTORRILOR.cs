@@ -3758,7 +3758,7 @@ namespace TORRILOR
                 }
 
                 //
-                Thread.Sleep(1);
+                Thread.Sleep(MIN_SLEEP_TORRILOR_ACCESS_THREAD);
             }
         }
 
@@ -3918,13 +3918,13 @@ namespace TORRILOR
                                         }
                                     }
                                 }
-                                else if (value == 0x81)
+                                else if (value == (byte)cTORRILORAccess.eReturnCommand.COMMAND_UNKNOWN)
                                 {
                                     cLogConsole.Output(string.Concat("Unknown command received. ", access.ToString("command"), " / expected: ", access.ToString("expected")));
                                     l_waiting = false;
                                     l_access_ok = false;
                                 }
-                                else if (value == 0x7D)
+                                else if (value == (byte)cTORRILORAccess.eReturnCommand.COMMAND_WIP_ENDLESS)
                                 {
                                     if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_start_ticks) > ENDLESS_POLL_TIMEOUT)
                                     {
@@ -4043,13 +4043,13 @@ namespace TORRILOR
                                     //
                                     l_waiting = false;
                                 }
-                                else if (value == 0x81)
+                                else if (value == (byte)cTORRILORAccess.eReturnCommand.COMMAND_UNKNOWN)
                                 {
                                     cLogConsole.Output(string.Concat("Unknown command received. ", access.ToString("command"), " / expected: ", access.ToString("expected")));
                                     l_waiting = false;
                                     l_access_ok = false;
                                 }
-                                else if (value == 0x7D)
+                                else if (value == (byte)cTORRILORAccess.eReturnCommand.COMMAND_WIP_ENDLESS)
                                 {
                                     if (cTime.GetDelta(cTime.eDeltaFormat.MILLISECOND, l_start_ticks) > ENDLESS_POLL_TIMEOUT)
                                     {
