@@ -279,14 +279,14 @@ namespace TORRILOR
                 if (l_settings_ok)
                 {
                     // get from string
-                    cEIBDevice.eDeviceClass l_device = cEIBDevice.eDeviceClass.GROUP_GATEWAY;
-                    if (!cEnum.IsFromEnum<cEIBDevice.eDeviceClass>(l_class_string, true, ref l_device))
+                    cEIBDevice.eDeviceClass l_device_class = cEIBDevice.eDeviceClass.GROUP_GATEWAY;
+                    if (!cEnum.IsFromEnum<cEIBDevice.eDeviceClass>(l_class_string, true, ref l_device_class))
                     {
-                        l_device = cEIBDevice.eDeviceClass.GROUP_GATEWAY;
+                        l_device_class = cEIBDevice.eDeviceClass.GROUP_GATEWAY;
                     }
 
                     // set
-                    m_demo_device.m_class = l_device;
+                    m_demo_device.m_class = l_device_class;
 
                     // setup gateway features
                     SetupGatewayClassFeatures(m_demo_device.m_class);
@@ -2793,8 +2793,8 @@ namespace TORRILOR
                         //
                         if (HandleConnectionProgressAbort()) { return; }
                         cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_READ_MEMORY, new byte[] { FW_VERSION_MEMORY_TYPE, FW_VERSION_ADDRESS_0, FW_VERSION_ADDRESS_1, FW_VERSION_ADDRESS_2, FW_VERSION_ADDRESS_3 }, 0, null);
-                        bool l_bool_fw = TORRILORAccessProperty(l_access);
-                        if (l_bool_fw)
+                        bool l_firmware_read_ok = TORRILORAccessProperty(l_access);
+                        if (l_firmware_read_ok)
                         {
                             m_gateway.UpdateGateway(l_access);
                         }
@@ -3415,22 +3415,22 @@ namespace TORRILOR
                 object[] progress_result = null;
                 // Later checks override earlier ones: restart error 4 wins over communication
                 // error 3, which wins over settings error 2. 1 is a generic failure.
-                int int_return = 1;
+                int error_code = 1;
                 if (l_connection_progress_error_settings_error)
                 {
-                    int_return = 2;
+                    error_code = 2;
                 }
                 if (l_connection_progress_error_communication)
                 {
-                    int_return = 3;
+                    error_code = 3;
                 }
                 if (l_connection_progress_restart_gateway_application_error)
                 {
-                    int_return = 4;
+                    error_code = 4;
                 }
                 // A failed connect reports 100 percent with the error code, then disconnects with
                 // the same result.
-                progress_result = new object[2] { 100.0, int_return };
+                progress_result = new object[2] { 100.0, error_code };
                 if (m_connection_progress_notify_callback != null)
                 {
                     //
