@@ -180,97 +180,97 @@ namespace TORRILOR.Gateway
                 }
                 
                 // Only bits 0..4 of part2 are read; bits 5..7 are ignored.
-                bool id_87_DC                   = ((part2 & (1 << 4)) != 0);
-                bool id_87_DA                   = ((part2 & (1 << 3)) != 0);
-                bool id_87_DD                   = ((part2 & (1 << 2)) != 0);
-                bool id_87_DB                   = ((part2 & (1 << 1)) != 0);
-                bool id_87_DE                   = ((part2 & (1 << 0)) != 0);
+                bool battery_request_finished       = ((part2 & (1 << 4)) != 0);
+                bool test_result_error              = ((part2 & (1 << 3)) != 0);
+                bool duration_test_finished         = ((part2 & (1 << 2)) != 0);
+                bool partial_duration_test_finished = ((part2 & (1 << 1)) != 0);
+                bool function_test_finished         = ((part2 & (1 << 0)) != 0);
 
-                if (this.m_battery_request_finished != id_87_DC)
+                if (this.m_battery_request_finished != battery_request_finished)
                 {
-                    this.m_battery_request_finished = id_87_DC;
+                    this.m_battery_request_finished = battery_request_finished;
                     changed = true;
                 }
 
-                if (this.m_test_result_error != id_87_DA)
+                if (this.m_test_result_error != test_result_error)
                 {
-                    this.m_test_result_error = id_87_DA;
+                    this.m_test_result_error = test_result_error;
                     changed = true;
                 }
 
-                if (this.m_duaration_test_finished != id_87_DD)
+                if (this.m_duaration_test_finished != duration_test_finished)
                 {
-                    this.m_duaration_test_finished = id_87_DD;
+                    this.m_duaration_test_finished = duration_test_finished;
                     changed = true;
                 }
 
-                if (this.m_partial_duration_test_finished != id_87_DB)
+                if (this.m_partial_duration_test_finished != partial_duration_test_finished)
                 {
-                    this.m_partial_duration_test_finished = id_87_DB;
+                    this.m_partial_duration_test_finished = partial_duration_test_finished;
                     changed = true;
                 }
 
-                if (this.m_function_test_finished != id_87_DE)
+                if (this.m_function_test_finished != function_test_finished)
                 {
-                    this.m_function_test_finished = id_87_DE;
+                    this.m_function_test_finished = function_test_finished;
                     changed = true;
                 }
 
                 // All eight bits of part3 are independent flags.
-                bool id_87_BB = ((part3 & (1 << 7)) != 0);
-                bool id_87_CD = ((part3 & (1 << 6)) != 0);
-                bool id_87_BC = ((part3 & (1 << 5)) != 0);
-                bool id_87_BD = ((part3 & (1 << 4)) != 0);
-                bool id_87_BE = ((part3 & (1 << 3)) != 0);
-                bool id_87_CE = ((part3 & (1 << 2)) != 0);
-                bool id_87_AF = ((part3 & (1 << 1)) != 0);
-                bool id_87_AE = ((part3 & (1 << 0)) != 0);
+                bool duration_test_not_passed = ((part3 & (1 << 7)) != 0);
+                bool function_test_not_passed = ((part3 & (1 << 6)) != 0);
+                bool timeout_duration_test_occurred = ((part3 & (1 << 5)) != 0);
+                bool timeout_function_test_occurred = ((part3 & (1 << 4)) != 0);
+                bool lamp_failure = ((part3 & (1 << 3)) != 0);
+                bool battery_failure = ((part3 & (1 << 2)) != 0);
+                bool battery_operate_duration_too_short = ((part3 & (1 << 1)) != 0);
+                bool converter_failure = ((part3 & (1 << 0)) != 0);
 
-                if (this.m_duration_test_not_passed != id_87_BB)
+                if (this.m_duration_test_not_passed != duration_test_not_passed)
                 {
-                    this.m_duration_test_not_passed = id_87_BB;
+                    this.m_duration_test_not_passed = duration_test_not_passed;
                     changed = true;
                 }
 
-                if (this.m_function_test_not_passed != id_87_CD)
+                if (this.m_function_test_not_passed != function_test_not_passed)
                 {
-                    this.m_function_test_not_passed = id_87_CD;
+                    this.m_function_test_not_passed = function_test_not_passed;
                     changed = true;
                 }
 
-                if (this.m_timeout_duration_test_occured != id_87_BC)
+                if (this.m_timeout_duration_test_occured != timeout_duration_test_occurred)
                 {
-                    this.m_timeout_duration_test_occured = id_87_BC;
+                    this.m_timeout_duration_test_occured = timeout_duration_test_occurred;
                     changed = true;
                 }
 
-                if (this.m_timeout_function_test_occured != id_87_BD)
+                if (this.m_timeout_function_test_occured != timeout_function_test_occurred)
                 {
-                    this.m_timeout_function_test_occured = id_87_BD;
+                    this.m_timeout_function_test_occured = timeout_function_test_occurred;
                     changed = true;
                 }
 
-                if (this.m_lamp_failure != id_87_BE)
+                if (this.m_lamp_failure != lamp_failure)
                 {
-                    this.m_lamp_failure = id_87_BE;
+                    this.m_lamp_failure = lamp_failure;
                     changed = true;
                 }
 
-                if (this.m_battery_failure != id_87_CE)
+                if (this.m_battery_failure != battery_failure)
                 {
-                    this.m_battery_failure = id_87_CE;
+                    this.m_battery_failure = battery_failure;
                     changed = true;
                 }
 
-                if (this.m_battery_operate_duration_too_short != id_87_AF)
+                if (this.m_battery_operate_duration_too_short != battery_operate_duration_too_short)
                 {
-                    this.m_battery_operate_duration_too_short = id_87_AF;
+                    this.m_battery_operate_duration_too_short = battery_operate_duration_too_short;
                     changed = true;
                 }
 
-                if (this.m_converter_failure != id_87_AE)
+                if (this.m_converter_failure != converter_failure)
                 {
-                    this.m_converter_failure = id_87_AE;
+                    this.m_converter_failure = converter_failure;
                     changed = true;
                 }
 
