@@ -422,11 +422,11 @@ namespace TORRILOR.Gateway
                 {
                     if ((bs.m_group_memberships != null) && (bs.m_group_memberships.Count > 1))
                     {
-                        int lgn = cTORRILOR.m_gateway.LastGroupNumber;
+                        int last_group_number = cTORRILOR.m_gateway.LastGroupNumber;
 
                         // clear_only true keeps this removal from re-adding the fallback group and
                         // recursing back here.
-                        RemoveFromGroup(ballast_number, lgn, true);            //Die Macierte Gruppenzuordnung bleibt erhalten
+                        RemoveFromGroup(ballast_number, last_group_number, true);            //Die Macierte Gruppenzuordnung bleibt erhalten
                     }
                 }
 
@@ -471,11 +471,11 @@ namespace TORRILOR.Gateway
                     {
                         if ((bs.m_group_memberships != null) && (bs.m_group_memberships.Count == 0))
                         {
-                            int lgn = cTORRILOR.m_gateway.LastGroupNumber;
+                            int last_group_number = cTORRILOR.m_gateway.LastGroupNumber;
 
                             // null rather than true so the existing memberships, all empty here,
                             // are not cleared again.
-                            AddToGroup(ballast_number, lgn, null);                             //Die Macierte Gruppenzuordnung bleibt erhalten
+                            AddToGroup(ballast_number, last_group_number, null);                             //Die Macierte Gruppenzuordnung bleibt erhalten
                         }
                     }      
                 }
