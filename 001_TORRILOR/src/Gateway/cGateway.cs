@@ -1440,11 +1440,11 @@ namespace TORRILOR.Gateway
                         {
                             // force unselect
                             byte[] data = new byte[8];
-                            data[0] = 0xAD;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CHANNEL_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[3] = AsDALI(unselect_value); // unselect_value
 
-                            data[4] = 0x85;
+                            data[4] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_DEVICE_VALUE;
                             data[5] = (byte)output.m_number; // output
                             data[6] = (byte)ballast.m_number; // ballast address
                             data[7] = AsDALI(select_value); // select_value
@@ -1457,12 +1457,12 @@ namespace TORRILOR.Gateway
                             // we selected a ballast before
                             // to push him to unselect, we have to "re-select" him
                             byte[] data = new byte[8];
-                            data[0] = 0x85;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_DEVICE_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[2] = (byte)selected_ballast_old; // ballast
                             data[3] = AsDALI(unselect_value); // unselect_value
 
-                            data[4] = 0x85;
+                            data[4] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_DEVICE_VALUE;
                             data[5] = (byte)output.m_number; // output
                             data[6] = (byte)ballast.m_number; // ballast address
                             data[7] = AsDALI(select_value); // select_value
@@ -1475,12 +1475,12 @@ namespace TORRILOR.Gateway
                             // we selected a group before
                             // to push him to unselect, we have to "re-select" him
                             byte[] data = new byte[8];
-                            data[0] = 0x99;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[2] = (byte)selected_group_old; // group
                             data[3] = AsDALI(unselect_value); // unselect_value
 
-                            data[4] = 0x85;
+                            data[4] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_DEVICE_VALUE;
                             data[5] = (byte)output.m_number; // output
                             data[6] = (byte)ballast.m_number; // ballast address
                             data[7] = AsDALI(select_value); // select_value
@@ -1492,7 +1492,7 @@ namespace TORRILOR.Gateway
                         {
                             // normal mode
                             byte[] data = new byte[4];
-                            data[0] = 0x85;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_DEVICE_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[2] = (byte)ballast.m_number; // ballast address
                             data[3] = AsDALI(select_value); // select_value
@@ -1505,7 +1505,7 @@ namespace TORRILOR.Gateway
                     {
                         // no ballast
                         byte[] data = new byte[4];
-                        data[0] = 0xAD;
+                        data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CHANNEL_VALUE;
                         data[1] = (byte)output.m_number; // output
                         data[3] = AsDALI(unselect_value); // unselect_value
 
@@ -1538,7 +1538,7 @@ namespace TORRILOR.Gateway
                 if (output.UnselectAll(unselect_value, m_config_mode_enabled, GatewaySelectionBypassCapable, BallastModifiesGroupLevelCapable))
                 {
                     byte[] data = new byte[4];
-                    data[0] = 0xAD;
+                    data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CHANNEL_VALUE;
                     data[1] = (byte)output.m_number; // output
                     data[3] = AsDALI(unselect_value); // unselect_value
 
@@ -1577,7 +1577,7 @@ namespace TORRILOR.Gateway
                 {
                     // set central value
                     byte[] data = new byte[4];
-                    data[0] = 0xCB;
+                    data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CENTRAL_VALUE;
                     data[3] = AsDALI(unselect_value); // unselect_value
 
                     cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
@@ -1589,7 +1589,7 @@ namespace TORRILOR.Gateway
                     foreach (var output in m_output_list)
                     {
                         byte[] data = new byte[4];
-                        data[0] = 0xAD;
+                        data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CHANNEL_VALUE;
                         data[1] = (byte)output.m_number; // output
                         data[3] = AsDALI(unselect_value); // unselect_value
 
@@ -1633,7 +1633,7 @@ namespace TORRILOR.Gateway
                 }
 
                 byte[] data = new byte[4];
-                data[0] = 0xDA;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SEARCH_SLAVES;
                 data[1] = (byte)output.m_number; // output
                 data[3] = 1; // mode "add mode" (or "config_mode")
 
@@ -1674,11 +1674,11 @@ namespace TORRILOR.Gateway
                         {
                             // force unselect
                             byte[] data = new byte[8];
-                            data[0] = 0xAD;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CHANNEL_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[3] = AsDALI(unselect_value); // unselect_value
 
-                            data[4] = 0x99;
+                            data[4] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                             data[5] = (byte)output.m_number; // output
                             data[6] = (byte)group.m_number; // group address
                             data[7] = AsDALI(select_value); // select_value
@@ -1691,12 +1691,12 @@ namespace TORRILOR.Gateway
                             // we selected a ballast before
                             // to push him to unselect, we have to "re-select" him
                             byte[] data = new byte[8];
-                            data[0] = 0x85;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_DEVICE_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[2] = (byte)selected_ballast_old; // ballast
                             data[3] = AsDALI(unselect_value); // unselect_value
 
-                            data[4] = 0x99;
+                            data[4] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                             data[5] = (byte)output.m_number; // output
                             data[6] = (byte)group.m_number; // group address
                             data[7] = AsDALI(select_value); // select_value
@@ -1709,12 +1709,12 @@ namespace TORRILOR.Gateway
                             // we selected a group before
                             // to push him to unselect, we have to "re-select" him
                             byte[] data = new byte[8];
-                            data[0] = 0x99;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[2] = (byte)selected_group_old; // group
                             data[3] = AsDALI(unselect_value); // unselect_value
 
-                            data[4] = 0x99;
+                            data[4] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                             data[5] = (byte)output.m_number; // output
                             data[6] = (byte)group.m_number; // group address
                             data[7] = AsDALI(select_value); // select_value
@@ -1726,7 +1726,7 @@ namespace TORRILOR.Gateway
                         {
                             // normal mode
                             byte[] data = new byte[4];
-                            data[0] = 0x99;
+                            data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                             data[1] = (byte)output.m_number; // output
                             data[2] = (byte)group.m_number; // group address
                             data[3] = AsDALI(select_value); // select_value
@@ -1739,7 +1739,7 @@ namespace TORRILOR.Gateway
                     {
                         // no group
                         byte[] data = new byte[4];
-                        data[0] = 0xAD;
+                        data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_CHANNEL_VALUE;
                         data[1] = (byte)output.m_number; // output
                         data[3] = AsDALI(unselect_value); // unselect_value
 
@@ -1778,7 +1778,7 @@ namespace TORRILOR.Gateway
                     tmp = 1;
                 }
                 byte[] data = new byte[4];
-                data[0] = 0xDB;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SOLVE_CONFLICTS;
                 data[1] = (byte)output.m_number; // output
                 data[3] = tmp; // solve mode (0: brightest, 1: use ballast settings)
 
@@ -1990,7 +1990,7 @@ namespace TORRILOR.Gateway
                         tmp = 1;
                     }
                     byte[] data = new byte[4];
-                    data[0] = 0xB4;
+                    data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.KNX_GROUP_FUNCTION_ACTIVATE;
                     data[1] = (byte)output.m_number; // output_number
                     data[2] = (byte)group_number; // group_number
                     data[3] = tmp; // active
@@ -2079,7 +2079,7 @@ namespace TORRILOR.Gateway
                         tmp = 1;
                     }
                     byte[] data = new byte[4];
-                    data[0] = 0xB5;
+                    data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.KNX_GROUP_STAIRCASE_ACTIVATE;
                     data[1] = (byte)output.m_number; // output_number
                     data[2] = (byte)group_number; // group_number
                     data[3] = tmp; // active
@@ -2160,7 +2160,7 @@ namespace TORRILOR.Gateway
                         }
 
                         byte[] data = new byte[5];
-                        data[0] = 0xBE;
+                        data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_KNX_GROUP_LEVEL;
                         data[1] = (byte)output.m_number; // output_number
                         data[2] = (byte)group_number; // group_number
                         data[3] = AsDALI(value); // value
@@ -2172,7 +2172,7 @@ namespace TORRILOR.Gateway
                     else
                     {
                         byte[] data = new byte[4];
-                        data[0] = 0x99;
+                        data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.SET_GROUP_VALUE;
                         data[1] = (byte)output.m_number; // output_number
                         data[2] = (byte)group_number; // group_number
                         data[3] = AsDALI(value); // value
@@ -2284,7 +2284,7 @@ namespace TORRILOR.Gateway
                         tmp = 1;
                     }
                     byte[] data = new byte[4];
-                    data[0] = 0xB6;
+                    data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_SLAVEOFFSET_ACTIVATE;
                     data[1] = (byte)output.m_number; // output_number
                     data[2] = (byte)regler_number; // group_number
                     data[3] = tmp; // active
@@ -2375,7 +2375,7 @@ namespace TORRILOR.Gateway
                 regler.m_slave_offset = slave_offset;
 
                 byte[] data = new byte[4];
-                data[0] = 0xB8;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_SLAVEOFFSET_SET;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)regler_number; // regler_number
                 // The enum value is sent as the byte, so its numeric value must match the offset
@@ -2417,7 +2417,7 @@ namespace TORRILOR.Gateway
                 }
 
                 byte[] data = new byte[4];
-                data[0] = 0xB7;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_ABGLEICH_ENABLE;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)regler_number; // group_number
                 data[3] = tmp; // release
@@ -2456,7 +2456,7 @@ namespace TORRILOR.Gateway
                 regler.m_calibration_active = true;
 
                 byte[] data = new byte[4];
-                data[0] = 0xBA;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_KUNSTLICHTABGLEICH;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)regler_number; // group_number
                 data[3] = 1; // light calibration
@@ -2492,7 +2492,7 @@ namespace TORRILOR.Gateway
                 regler.m_calibration_active = true;
 
                 byte[] data = new byte[4];
-                data[0] = 0xBB;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_TAGESLICHTABGLEICH;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)regler_number; // group_number
                 data[3] = 1; // daylight calibration
@@ -2537,7 +2537,7 @@ namespace TORRILOR.Gateway
                 regler.m_target_value = target_value;
 
                 byte[] data = new byte[4];
-                data[0] = 0xB9;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_SET_SOLLWERT;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)regler_number; // group_number
                 data[3] = target_value; // target_value
@@ -2582,7 +2582,7 @@ namespace TORRILOR.Gateway
                 regler.m_daylight_compensation_factor = daylight_compensation_factor;
 
                 byte[] data = new byte[4];
-                data[0] = 0xBC;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.REGLER_SET_DAYLIGHT_FACTOR;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)regler_number; // group_number
                 data[3] = daylight_compensation_factor; // value
@@ -2612,7 +2612,7 @@ namespace TORRILOR.Gateway
             lock (m_gateway_state_change_lock)
             {
                 byte[] data = new byte[2];
-                data[0] = 0xF1;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.START_NEW_ADDRESSING;
                 data[1] = (byte)output.m_number; // output
 
                 cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.NORMAL_GATEWAY_COMMAND, data, 0, token);
@@ -2657,7 +2657,7 @@ namespace TORRILOR.Gateway
                 }
 
                 byte[] data = new byte[4];
-                data[0] = 0xE8;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.EMERGENCY_TEST;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)ballast_number; // ballast_number
                 data[3] = (byte)test_type; // value
@@ -2693,7 +2693,7 @@ namespace TORRILOR.Gateway
                 ballast.m_ballast.m_emergency_level = emergency_level;
 
                 byte[] data = new byte[4];
-                data[0] = 0xE6;
+                data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.EMERGENCY_SET_LEVEL;
                 data[1] = (byte)output.m_number; // output_number
                 data[2] = (byte)ballast_number; // ballast_number
                 data[3] = emergency_level; // value
@@ -2736,7 +2736,7 @@ namespace TORRILOR.Gateway
                     }
 
                     byte[] data = new byte[4];
-                    data[0] = 0xF0;
+                    data[0] = (byte)cTORRILOR.cTORRILORAccess.eGatewayCommands.RESET_BALLAST;
                     data[1] = (byte)output.m_number; // output_number
                     data[2] = (byte)ballast_number; // ballast_number
                     data[3] = tmp; // reset_type (0: config reset, 1: complete reset)
