@@ -2823,13 +2823,13 @@ namespace TORRILOR.Gateway
 
             byte[] data = new byte[3];
             data[0] = (byte)output.m_number; // output_number
-            data[1] = 0xE0;
+            data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_RESULT;
             data[2] = (byte)ballast_number;
             cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
             data = new byte[3];
             data[0] = (byte)output.m_number; // output_number
-            data[1] = 0xDF;
+            data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_STATUS;
             data[2] = (byte)ballast_number;
             cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
@@ -2913,7 +2913,7 @@ namespace TORRILOR.Gateway
                 cTORRILOR.cTORRILORAccess access6;
                 data = new byte[2];
                 data[0] = (byte)output.m_number;
-                data[1] = 0x89;
+                data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SLAVE_CONFILICT;
                 access6 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
                 cTORRILOR.AddAccess(access6, priority);
@@ -2940,7 +2940,7 @@ namespace TORRILOR.Gateway
                 {
                     byte[] data = new byte[4];
                     data[0] = (byte)output.m_number;
-                    data[1] = 0x87;
+                    data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SLAVES_IN_GROUP;
                     data[3] = (byte)i;
                     cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
                     cTORRILOR.AddAccess(access, priority);
@@ -2962,21 +2962,21 @@ namespace TORRILOR.Gateway
                     cTORRILOR.cTORRILORAccess.eCommand command = com;
                     byte[] data = new byte[3];
                     data[0] = (byte)output.m_number;
-                    data[1] = 0x8B;
+                    data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_LEVEL;
                     data[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(command, data, 0, token);
 
                     cTORRILOR.cTORRILORAccess.eCommand command2 = com;
                     byte[] data2 = new byte[3];
                     data2[0] = (byte)output.m_number;
-                    data2[1] = 0x8D;
+                    data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_STATUS;
                     data2[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(command2, data2, 0, token);
 
                     cTORRILOR.cTORRILORAccess.eCommand command3 = com;
                     byte[] data3 = new byte[3];
                     data3[0] = (byte)output.m_number;
-                    data3[1] = 0x8C;
+                    data3[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_CONFIG;
                     data3[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(command3, data3, 0, token);
 
@@ -3011,7 +3011,7 @@ namespace TORRILOR.Gateway
                     cTORRILOR.cTORRILORAccess.eCommand command = com;
                     byte[] data = new byte[3];
                     data[0] = (byte)output.m_number;
-                    data[1] = 0x8E;
+                    data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_REGLER_STATUS;
                     data[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(command, data, 0, token);
                     cTORRILOR.AddAccess(access, priority);
@@ -3044,14 +3044,14 @@ namespace TORRILOR.Gateway
                     cTORRILOR.cTORRILORAccess.eCommand command = com;
                     byte[] data = new byte[3];
                     data[0] = (byte)output.m_number;
-                    data[1] = 0x8F;
+                    data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_VALUES;
                     data[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(command, data, 0, token);
 
                     cTORRILOR.cTORRILORAccess.eCommand command2 = com;
                     byte[] data2 = new byte[3];
                     data2[0] = (byte)output.m_number;
-                    data2[1] = 0x90;
+                    data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_STATUS;
                     data2[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(command2, data2, 0, token);
 
@@ -3076,7 +3076,7 @@ namespace TORRILOR.Gateway
             {
                 byte[] data = new byte[2];
                 data[0] = (byte)output.m_number;
-                data[1] = 0xDC;
+                data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABLE;
                 cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
                 cTORRILOR.AddAccess(access, priority);
             }
@@ -3084,12 +3084,12 @@ namespace TORRILOR.Gateway
             {
                 byte[] data = new byte[2];
                 data[0] = (byte)output.m_number;
-                data[1] = 0xE1;
+                data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CONVERTER_FAILURES;
                 cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
                 data = new byte[2];
                 data[0] = (byte)output.m_number;
-                data[1] = 0xE2;
+                data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CONVERTER_MONITORED;
                 cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
                 cTORRILOR.AddAccess(access1, priority);
@@ -3101,19 +3101,19 @@ namespace TORRILOR.Gateway
                 {
                     byte[] data1 = new byte[3];
                     data1[0] = (byte)output.m_number;
-                    data1[1] = 0xDD;
+                    data1[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_LEVEL;
                     data1[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data1, 0, token);
 
                     byte[] data2 = new byte[3];
                     data2[0] = (byte)output.m_number;
-                    data2[1] = 0xDE;
+                    data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABILITIES;
                     data2[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access4 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data2, 0, token);
 
                     byte[] data3 = new byte[3];
                     data3[0] = (byte)output.m_number;
-                    data3[1] = 0xDF;
+                    data3[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_STATUS;
                     data3[2] = (byte)i;
                     cTORRILOR.cTORRILORAccess access5 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data3, 0, token);
 
