@@ -1253,7 +1253,7 @@ namespace TORRILOR.Gateway
                                 // A type-1 read with zero address and zero lengths is the version
                                 // request. The version is little-endian in bytes 5 and 6; for
                                 // example, 0x03 and 0x01 give 0x0103, which is 259.
-                                if (request_type == 0x01 && adress_lsb == 0x00 && adress_msb == 0x00 && wished_bytes == 0x00 && returned_bytes == 0x00)
+                                if (request_type == cTORRILOR.FW_VERSION_MEMORY_TYPE && adress_lsb == 0x00 && adress_msb == 0x00 && wished_bytes == 0x00 && returned_bytes == 0x00)
                                 {
                                     // version request
                                     m_device.m_firmware_version = Convert.ToInt32(access.m_read_data[6]) << 8 | ((int)access.m_read_data[5]);
