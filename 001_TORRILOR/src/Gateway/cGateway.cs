@@ -2959,26 +2959,23 @@ namespace TORRILOR.Gateway
                         com = cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LICHTREGLER_INFORMATION;
                     }
 
-                    cTORRILOR.cTORRILORAccess.eCommand command = com;
                     byte[] data = new byte[3];
                     data[0] = (byte)output.m_number;
                     data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_LEVEL;
                     data[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(command, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(com, data, 0, token);
 
-                    cTORRILOR.cTORRILORAccess.eCommand command2 = com;
                     byte[] data2 = new byte[3];
                     data2[0] = (byte)output.m_number;
                     data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_STATUS;
                     data2[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(command2, data2, 0, token);
+                    cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(com, data2, 0, token);
 
-                    cTORRILOR.cTORRILORAccess.eCommand command3 = com;
                     byte[] data3 = new byte[3];
                     data3[0] = (byte)output.m_number;
                     data3[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_CONFIG;
                     data3[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(command3, data3, 0, token);
+                    cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(com, data3, 0, token);
 
                     cTORRILOR.AddAccess(access1, priority);
                     cTORRILOR.AddAccess(access2, priority);
@@ -3008,12 +3005,11 @@ namespace TORRILOR.Gateway
                         com = cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LICHTREGLER_INFORMATION;
                     }
 
-                    cTORRILOR.cTORRILORAccess.eCommand command = com;
                     byte[] data = new byte[3];
                     data[0] = (byte)output.m_number;
                     data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_REGLER_STATUS;
                     data[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(command, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access = new cTORRILOR.cTORRILORAccess(com, data, 0, token);
                     cTORRILOR.AddAccess(access, priority);
                 }
             }
@@ -3041,19 +3037,17 @@ namespace TORRILOR.Gateway
                         com = cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LICHTREGLER_INFORMATION;
                     }
 
-                    cTORRILOR.cTORRILORAccess.eCommand command = com;
                     byte[] data = new byte[3];
                     data[0] = (byte)output.m_number;
                     data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_VALUES;
                     data[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(command, data, 0, token);
+                    cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(com, data, 0, token);
 
-                    cTORRILOR.cTORRILORAccess.eCommand command2 = com;
                     byte[] data2 = new byte[3];
                     data2[0] = (byte)output.m_number;
                     data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_STATUS;
                     data2[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(command2, data2, 0, token);
+                    cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(com, data2, 0, token);
 
                     cTORRILOR.AddAccess(access1, priority);
                     cTORRILOR.AddAccess(access2, priority);
