@@ -2825,16 +2825,16 @@ namespace TORRILOR.Gateway
             data[0] = (byte)output.m_number; // output_number
             data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_RESULT;
             data[2] = (byte)ballast_number;
-            cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
+            cTORRILOR.cTORRILORAccess test_result_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
             data = new byte[3];
             data[0] = (byte)output.m_number; // output_number
             data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_STATUS;
             data[2] = (byte)ballast_number;
-            cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
+            cTORRILOR.cTORRILORAccess test_status_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
-            cTORRILOR.AddAccess(access1, cTORRILOR.eAccessPriority.MID);
-            cTORRILOR.AddAccess(access2, cTORRILOR.eAccessPriority.MID);
+            cTORRILOR.AddAccess(test_result_access, cTORRILOR.eAccessPriority.MID);
+            cTORRILOR.AddAccess(test_status_access, cTORRILOR.eAccessPriority.MID);
 
             return true;
         }
@@ -2880,43 +2880,43 @@ namespace TORRILOR.Gateway
             }
             byte[] data = new byte[1];
             data[0] = (byte)output.m_number;
-            cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_USED_ADDRESSES, data, 0, token);
+            cTORRILOR.cTORRILORAccess used_addresses_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_USED_ADDRESSES, data, 0, token);
 
             data = new byte[1];
             data[0] = (byte)output.m_number;
             // Do not request slaves on, can produce dimmers flash.
-            cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_ON_OFF, data, 0, token);
+            cTORRILOR.cTORRILORAccess slave_on_off_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_ON_OFF, data, 0, token);
 
             data = new byte[1];
             data[0] = (byte)output.m_number;
-            cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LAMP_FAILURES, data, 0, token);
+            cTORRILOR.cTORRILORAccess lamp_failures_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LAMP_FAILURES, data, 0, token);
 
             data = new byte[1];
             data[0] = (byte)output.m_number;
-            cTORRILOR.cTORRILORAccess access4 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_FAILURES, data, 0, token);
+            cTORRILOR.cTORRILORAccess slave_failures_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_FAILURES, data, 0, token);
 
-            cTORRILOR.AddAccess(access1, priority);
-            cTORRILOR.AddAccess(access3, priority);
-            cTORRILOR.AddAccess(access4, priority);
+            cTORRILOR.AddAccess(used_addresses_access, priority);
+            cTORRILOR.AddAccess(lamp_failures_access, priority);
+            cTORRILOR.AddAccess(slave_failures_access, priority);
 
             if (BallastBrightnessStatusCapable)
             {
-                cTORRILOR.cTORRILORAccess access5;
+                cTORRILOR.cTORRILORAccess brightness_status_access;
                 data = new byte[1];
                 data[0] = (byte)output.m_number;
-                access5 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_ON_OFF, data, 0, token);
+                brightness_status_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_SLAVE_ON_OFF, data, 0, token);
 
-                cTORRILOR.AddAccess(access5, priority);
+                cTORRILOR.AddAccess(brightness_status_access, priority);
             }
             if (BallastConflictDetectionCapable)
             {
-                cTORRILOR.cTORRILORAccess access6;
+                cTORRILOR.cTORRILORAccess conflict_access;
                 data = new byte[2];
                 data[0] = (byte)output.m_number;
                 data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SLAVE_CONFILICT;
-                access6 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
+                conflict_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
-                cTORRILOR.AddAccess(access6, priority);
+                cTORRILOR.AddAccess(conflict_access, priority);
             }
 
             return true;
@@ -2959,27 +2959,27 @@ namespace TORRILOR.Gateway
                         com = cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LICHTREGLER_INFORMATION;
                     }
 
-                    byte[] data = new byte[3];
-                    data[0] = (byte)output.m_number;
-                    data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_LEVEL;
-                    data[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(com, data, 0, token);
+                    byte[] level_data = new byte[3];
+                    level_data[0] = (byte)output.m_number;
+                    level_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_LEVEL;
+                    level_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess level_access = new cTORRILOR.cTORRILORAccess(com, level_data, 0, token);
 
-                    byte[] data2 = new byte[3];
-                    data2[0] = (byte)output.m_number;
-                    data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_STATUS;
-                    data2[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(com, data2, 0, token);
+                    byte[] status_data = new byte[3];
+                    status_data[0] = (byte)output.m_number;
+                    status_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_STATUS;
+                    status_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess status_access = new cTORRILOR.cTORRILORAccess(com, status_data, 0, token);
 
-                    byte[] data3 = new byte[3];
-                    data3[0] = (byte)output.m_number;
-                    data3[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_CONFIG;
-                    data3[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(com, data3, 0, token);
+                    byte[] config_data = new byte[3];
+                    config_data[0] = (byte)output.m_number;
+                    config_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_CONFIG;
+                    config_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess config_access = new cTORRILOR.cTORRILORAccess(com, config_data, 0, token);
 
-                    cTORRILOR.AddAccess(access1, priority);
-                    cTORRILOR.AddAccess(access2, priority);
-                    cTORRILOR.AddAccess(access3, priority);
+                    cTORRILOR.AddAccess(level_access, priority);
+                    cTORRILOR.AddAccess(status_access, priority);
+                    cTORRILOR.AddAccess(config_access, priority);
                 }
             }
             return true;
@@ -3037,20 +3037,20 @@ namespace TORRILOR.Gateway
                         com = cTORRILOR.cTORRILORAccess.eCommand.REQUEST_LICHTREGLER_INFORMATION;
                     }
 
-                    byte[] data = new byte[3];
-                    data[0] = (byte)output.m_number;
-                    data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_VALUES;
-                    data[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(com, data, 0, token);
+                    byte[] values_data = new byte[3];
+                    values_data[0] = (byte)output.m_number;
+                    values_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_VALUES;
+                    values_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess values_access = new cTORRILOR.cTORRILORAccess(com, values_data, 0, token);
 
-                    byte[] data2 = new byte[3];
-                    data2[0] = (byte)output.m_number;
-                    data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_STATUS;
-                    data2[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(com, data2, 0, token);
+                    byte[] status_data = new byte[3];
+                    status_data[0] = (byte)output.m_number;
+                    status_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_STATUS;
+                    status_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess status_access = new cTORRILOR.cTORRILORAccess(com, status_data, 0, token);
 
-                    cTORRILOR.AddAccess(access1, priority);
-                    cTORRILOR.AddAccess(access2, priority);
+                    cTORRILOR.AddAccess(values_access, priority);
+                    cTORRILOR.AddAccess(status_access, priority);
                 }
             }
             return true;
@@ -3079,41 +3079,41 @@ namespace TORRILOR.Gateway
                 byte[] data = new byte[2];
                 data[0] = (byte)output.m_number;
                 data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CONVERTER_FAILURES;
-                cTORRILOR.cTORRILORAccess access1 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
+                cTORRILOR.cTORRILORAccess converter_failures_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
                 data = new byte[2];
                 data[0] = (byte)output.m_number;
                 data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CONVERTER_MONITORED;
-                cTORRILOR.cTORRILORAccess access2 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
+                cTORRILOR.cTORRILORAccess converter_monitored_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data, 0, token);
 
-                cTORRILOR.AddAccess(access1, priority);
-                cTORRILOR.AddAccess(access2, priority);
+                cTORRILOR.AddAccess(converter_failures_access, priority);
+                cTORRILOR.AddAccess(converter_monitored_access, priority);
 
                 // Emergency data comes back 4 ballasts per reply, so one request is made per 4.
                 // For example, 64 ballasts take 16 rounds of three requests.
                 for (int i = 0; i < NumBallastsSupported; i += 4)
                 {
-                    byte[] data1 = new byte[3];
-                    data1[0] = (byte)output.m_number;
-                    data1[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_LEVEL;
-                    data1[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access3 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data1, 0, token);
+                    byte[] level_data = new byte[3];
+                    level_data[0] = (byte)output.m_number;
+                    level_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_LEVEL;
+                    level_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess level_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, level_data, 0, token);
 
-                    byte[] data2 = new byte[3];
-                    data2[0] = (byte)output.m_number;
-                    data2[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABILITIES;
-                    data2[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access4 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data2, 0, token);
+                    byte[] capabilities_data = new byte[3];
+                    capabilities_data[0] = (byte)output.m_number;
+                    capabilities_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABILITIES;
+                    capabilities_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess capabilities_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, capabilities_data, 0, token);
 
-                    byte[] data3 = new byte[3];
-                    data3[0] = (byte)output.m_number;
-                    data3[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_STATUS;
-                    data3[2] = (byte)i;
-                    cTORRILOR.cTORRILORAccess access5 = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, data3, 0, token);
+                    byte[] test_status_data = new byte[3];
+                    test_status_data[0] = (byte)output.m_number;
+                    test_status_data[1] = (byte)cTORRILOR.cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_TEST_STATUS;
+                    test_status_data[2] = (byte)i;
+                    cTORRILOR.cTORRILORAccess test_status_access = new cTORRILOR.cTORRILORAccess(cTORRILOR.cTORRILORAccess.eCommand.REQUEST_INFORMATION, test_status_data, 0, token);
 
-                    cTORRILOR.AddAccess(access3, priority);
-                    cTORRILOR.AddAccess(access4, priority);
-                    cTORRILOR.AddAccess(access5, priority);
+                    cTORRILOR.AddAccess(level_access, priority);
+                    cTORRILOR.AddAccess(capabilities_access, priority);
+                    cTORRILOR.AddAccess(test_status_access, priority);
                 }
             }
             return true;
