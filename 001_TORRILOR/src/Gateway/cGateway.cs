@@ -1148,14 +1148,14 @@ namespace TORRILOR.Gateway
                                 {
                                     // In this reply, byte 1 names a single ballast, and bytes 2 to
                                     // 5 are its four result bytes.
-                                    int start = access.m_read_data[1];
+                                    int ballast_number = access.m_read_data[1];
 
-                                    if (start >= output.NumBallastsSupported)
+                                    if (ballast_number >= output.NumBallastsSupported)
                                     {
                                         break;
                                     }
 
-                                    cBallastSlot ballast = output.GetBallast(start);
+                                    cBallastSlot ballast = output.GetBallast(ballast_number);
                                     byte result1 = access.m_read_data[2];
                                     byte result2 = access.m_read_data[3];
                                     byte result3 = access.m_read_data[4];
