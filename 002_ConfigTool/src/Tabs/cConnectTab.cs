@@ -174,10 +174,10 @@ namespace Config_Tool.Tabs
                 int selected_id = -1;
                 // A null result and an empty array both lead to the same "nothing found" message;
                 // the first address is selected only when at least one was found.
-                string[] array = cTORRILOR.ScanEIBBus();
-                if (array != null)
+                string[] addresses = cTORRILOR.ScanEIBBus();
+                if (addresses != null)
                 {
-                    if (array.Length > 0)
+                    if (addresses.Length > 0)
                     {
                         selected_id = 0;
                     }
@@ -185,9 +185,9 @@ namespace Config_Tool.Tabs
                     {
                         MessageBox.Show(cLanguageHandler.GetLanguageItem("CON_TXT_8"), ScanKNXBusBtn.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
-                    for (int i = 0; i < array.Length; i++)
+                    for (int i = 0; i < addresses.Length; i++)
                     {
-                        PhysicalAddressSelectBox.Items.Add(array[i]);
+                        PhysicalAddressSelectBox.Items.Add(addresses[i]);
                     }
                 }
                 else
