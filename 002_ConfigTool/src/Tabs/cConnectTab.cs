@@ -27,7 +27,7 @@ namespace Config_Tool.Tabs
             [cApplicationHub.cDisplayName("CON_PROPERTY_HEADER_TXT_0")]
             public String Manufacturer
             {
-                get { return cTORRILOR.m_gateway.m_device.ManufacturerName; ; }
+                get { return cTORRILOR.m_gateway.m_device.ManufacturerName; }
                 set { }
             }
 
