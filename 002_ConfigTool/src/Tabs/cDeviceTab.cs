@@ -250,18 +250,18 @@ namespace Config_Tool.Tabs
                 // This object is a token for this one operation. The action and the follow-up
                 // update request are queued with it, and WaitForQueueWithProgressBar waits on it.
                 // All three calls must get the same instance.
-                object tmp = new object();
+                object token = new object();
 
                 // Periodic polling is halted and pending NORMAL requests are dropped, so they
                 // cannot interleave with the detection run. Polling is restarted only after the
                 // wait returns.
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
                 cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
-                cTORRILOR.m_gateway.DetectBallasts(tmp);
+                cTORRILOR.m_gateway.DetectBallasts(token);
                 // The update request is queued after the detection, so the counts read back show
                 // its result.
-                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, false, tmp);
-                cApplicationHub.WaitForQueueWithProgressBar(tmp, false);
+                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, false, token);
+                cApplicationHub.WaitForQueueWithProgressBar(token, false);
                 cTORRILOR.m_gateway.StartPeriodicUpdateRequests(cApplicationHub.UpdateStatusInterval);
             }
         }
@@ -271,16 +271,16 @@ namespace Config_Tool.Tabs
             DialogResult dlg_result = MessageBox.Show(cLanguageHandler.GetLanguageItem("DEVICE_TXT_4A"), UseGatewayValuesBtn.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
             if (dlg_result == DialogResult.Yes)
             {
-                object tmp = new object();
+                object token = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
                 cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 // Passing false here and true in UseBallastValuesBtn_Click is the only difference
                 // between the two conflict actions. The rest of the sequence matches the detection
                 // handler.
-                cTORRILOR.m_gateway.SolveConflicts(false, tmp);
-                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, tmp);
-                cApplicationHub.WaitForQueueWithProgressBar(tmp, false);
+                cTORRILOR.m_gateway.SolveConflicts(false, token);
+                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, token);
+                cApplicationHub.WaitForQueueWithProgressBar(token, false);
                 cTORRILOR.m_gateway.StartPeriodicUpdateRequests(cApplicationHub.UpdateStatusInterval);
             }
         }
@@ -290,13 +290,13 @@ namespace Config_Tool.Tabs
             DialogResult dlg_result = MessageBox.Show(cLanguageHandler.GetLanguageItem("DEVICE_TXT_5A"), UseBallastValuesBtn.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
             if (dlg_result == DialogResult.Yes)
             {
-                object tmp = new object();
+                object token = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
                 cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
-                cTORRILOR.m_gateway.SolveConflicts(true, tmp);
-                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, tmp);
-                cApplicationHub.WaitForQueueWithProgressBar(tmp, false);
+                cTORRILOR.m_gateway.SolveConflicts(true, token);
+                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, token);
+                cApplicationHub.WaitForQueueWithProgressBar(token, false);
                 cTORRILOR.m_gateway.StartPeriodicUpdateRequests(cApplicationHub.UpdateStatusInterval);
             }
         }
@@ -306,15 +306,15 @@ namespace Config_Tool.Tabs
             DialogResult dlg_result = MessageBox.Show(cLanguageHandler.GetLanguageItem("DEVICE_TXT_6A"), StartNewAddressingBtn.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
             if (dlg_result == DialogResult.Yes)
             {
-                object tmp = new object();
+                object token = new object();
 
                 cTORRILOR.m_gateway.StopPeriodicUpdateRequests();
                 cTORRILOR.ClearQueue(cTORRILOR.eAccessPriority.LOW);
                 // This uses the same stop, clear, queue, wait and restart order as the other
                 // actions. Until the wait returns, polling stays off.
-                cTORRILOR.m_gateway.StartNewAddressing(tmp);
-                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, tmp);
-                cApplicationHub.WaitForQueueWithProgressBar(tmp, false);
+                cTORRILOR.m_gateway.StartNewAddressing(token);
+                cTORRILOR.m_gateway.RequestUpdates(cTORRILOR.eAccessPriority.LOW, true, token);
+                cApplicationHub.WaitForQueueWithProgressBar(token, false);
                 cTORRILOR.m_gateway.StartPeriodicUpdateRequests(cApplicationHub.UpdateStatusInterval);
             }
         }
