@@ -294,11 +294,11 @@ namespace Config_Tool.Tabs
 
 
                                 // Test result
-                                string row_header_text_1_key = "EMERGENCY_DATA_ITEM_TXT_6";
+                                string result_text_key = "EMERGENCY_DATA_ITEM_TXT_6";
                                 // The results button is added in every mode, because it only opens
                                 // a dialog and changes nothing on the gateway.
-                                object[] param = { row_header_text_1_key, new dVoidMethodObject(ShowEmergencyTestResults_Click), slot };
-                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(row_header_text_1_key),
+                                object[] param = { result_text_key, new dVoidMethodObject(ShowEmergencyTestResults_Click), slot };
+                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(result_text_key),
                                                             param,
                                                             DataGridViewContentAlignment.TopCenter,
                                                             typeof(System.Windows.Forms.DataGridViewButtonCell),
