@@ -180,12 +180,12 @@ namespace Config_Tool.Tabs
                                 // A null key means the cell shows live text that must not be
                                 // translated. A key is set only when the empty-text placeholder is
                                 // used.
-                                var nameID = null as string;
-                                var name = group.BrightnessText;
-                                if (name == "")
+                                var textKey = null as string;
+                                var brightnessText = group.BrightnessText;
+                                if (brightnessText == "")
                                 {
-                                    nameID = "GROUPS_DATA_ITEM_TXT_0";
-                                    name = cLanguageHandler.GetLanguageItem(nameID);
+                                    textKey = "GROUPS_DATA_ITEM_TXT_0";
+                                    brightnessText = cLanguageHandler.GetLanguageItem(textKey);
                                 }
 
                                 // Tag layout shared by all editable cells: [0] language key or
@@ -193,14 +193,14 @@ namespace Config_Tool.Tabs
                                 // built. The handlers read these positions by index, so the order
                                 // must stay fixed.
                                 if (m_mode == cApplicationHub.eMode.CONFIG)
-                                    cells.Add(new cDataGridCell(name, new object[] { nameID, (dVoidMethodObject)Brightness_Change, group, name }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.LOW_WARNING_COLOR));
+                                    cells.Add(new cDataGridCell(brightnessText, new object[] { textKey, (dVoidMethodObject)Brightness_Change, group, brightnessText }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.LOW_WARNING_COLOR));
                                 else
-                                    cells.Add(new cDataGridCell(name, nameID, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(brightnessText, textKey, DataGridViewContentAlignment.TopCenter));
                             }
 
                             if (cTORRILOR.m_gateway.KNXGroupCapable && m_mode == cApplicationHub.eMode.CONFIG)
                             {
-                                var name = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 // Null brightness and brightness 0 both get key TXT_5. Any
                                 // non-zero brightness gets TXT_6. This matches
                                 // SwitchOnOffGroup_Click, which sends 255 in the first two cases
@@ -209,64 +209,64 @@ namespace Config_Tool.Tabs
                                 {
                                     var brightness = group.Brightness == null ? null : (int?)group.Brightness;
                                     if (brightness != null)
-                                        name = "GROUPS_DATA_ITEM_TXT_6";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_6";
                                     else
-                                        name = "GROUPS_DATA_ITEM_TXT_5";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_5";
                                 }
                                 else
-                                    name = "GROUPS_DATA_ITEM_TXT_5";
+                                    textKey = "GROUPS_DATA_ITEM_TXT_5";
 
                                 // Button cell. Its Tag has no index 3 because the click handler
                                 // only reads positions 1 and 2.
-                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(name), new object[] { name, (dVoidMethodObject)SwitchOnOffGroup_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), new object[] { textKey, (dVoidMethodObject)SwitchOnOffGroup_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                             }
 
                             if (cTORRILOR.m_gateway.ForceFunctionCapable)
                             {
-                                var name = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 if (group.ZwangsfuehrungStatus != null)
                                 {
                                     // Status values other than IDLE and ACTIVE keep the TXT_0 key.
                                     switch ((cGroupSlot.eStatus)group.ZwangsfuehrungStatus)
                                     {
                                         case cGroupSlot.eStatus.INACTIVE:
-                                            name = "GROUPS_DATA_ITEM_TXT_1";
+                                            textKey = "GROUPS_DATA_ITEM_TXT_1";
                                             break;
                                         case cGroupSlot.eStatus.ACTIVE:
-                                            name = "GROUPS_DATA_ITEM_TXT_3";
+                                            textKey = "GROUPS_DATA_ITEM_TXT_3";
                                             break;
                                     }
                                 }
                                 else
-                                    name = "GROUPS_DATA_ITEM_TXT_0";
+                                    textKey = "GROUPS_DATA_ITEM_TXT_0";
 
-                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(name), name, DataGridViewContentAlignment.TopCenter));
+                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));
                             }
 
                             if (cTORRILOR.m_gateway.BlockingFunctionCapable)
                             {
-                                var name = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 if (group.SperrenStatus != null)
                                 {
                                     switch ((cGroupSlot.eStatus)group.SperrenStatus)
                                     {
                                         case cGroupSlot.eStatus.INACTIVE:
-                                            name = "GROUPS_DATA_ITEM_TXT_1";
+                                            textKey = "GROUPS_DATA_ITEM_TXT_1";
                                             break;
                                         case cGroupSlot.eStatus.ACTIVE:
-                                            name = "GROUPS_DATA_ITEM_TXT_3";
+                                            textKey = "GROUPS_DATA_ITEM_TXT_3";
                                             break;
                                     }
                                 }
                                 else
-                                    name = "GROUPS_DATA_ITEM_TXT_0";
+                                    textKey = "GROUPS_DATA_ITEM_TXT_0";
 
-                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(name), name, DataGridViewContentAlignment.TopCenter));                                
+                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));                                
                             }
 
                             if (cTORRILOR.m_gateway.StaircaseFunctionCapable)
                             {
-                                var name = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 // Only groups with the staircase function switched on show a
                                 // status. All others show TXT_0 but still get a cell, which keeps
                                 // the column count aligned.
@@ -277,38 +277,38 @@ namespace Config_Tool.Tabs
                                         switch ((cGroupSlot.eTreppenlichtStatus)group.TreppenlichtStatus)
                                         {
                                             case cGroupSlot.eTreppenlichtStatus.INACTIVE:
-                                                name = "GROUPS_DATA_ITEM_TXT_1";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
                                             case cGroupSlot.eTreppenlichtStatus.STANDBY:
-                                                name = "GROUPS_DATA_ITEM_TXT_2";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
                                             case cGroupSlot.eTreppenlichtStatus.ACTIVE:
-                                                name = "GROUPS_DATA_ITEM_TXT_3";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                             case cGroupSlot.eTreppenlichtStatus.BASIC_BRIGHTNESS:
-                                                name = "GROUPS_DATA_ITEM_TXT_4";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_4";
                                                 break;
                                         }
                                     }
                                     else
-                                        name = "GROUPS_DATA_ITEM_TXT_0";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 }
 
                                 // A button appears only when the function is on and the mode is
                                 // CONFIG. Otherwise a plain text cell is added.
                                 if (group.Treppenlicht != null && group.Treppenlicht == true && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(name), new object[] { name, (dVoidMethodObject)StaircaseFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), new object[] { textKey, (dVoidMethodObject)StaircaseFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
                                 else
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(name), name, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                             }
 
                             if (cTORRILOR.m_gateway.SlaveFunctionCapable)
                             {
-                                var nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 // Slave, sequence and light-sensor columns all read the same
                                 // ZusatzfunktionStatus. Only the column whose function matches
                                 // Zusatzfunktion shows it; the others show TXT_0.
@@ -319,33 +319,33 @@ namespace Config_Tool.Tabs
                                         switch ((cGroupSlot.eZusatzfunktionStatus)group.ZusatzfunktionStatus)
                                         {
                                             case cGroupSlot.eZusatzfunktionStatus.INACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_1";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
                                             case cGroupSlot.eZusatzfunktionStatus.STANDBY:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_2";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
                                             case cGroupSlot.eZusatzfunktionStatus.ACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_3";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
                                     }
                                     else
-                                        nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 }
 
                                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.SLAVE && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), new object[] { nameID, (dVoidMethodObject)SlaveFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), new object[] { textKey, (dVoidMethodObject)SlaveFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
                                 else
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), nameID, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                             }
 
                             if (cTORRILOR.m_gateway.SequenceFunctionCapable)
                             {
-                                var nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.SEQUENCE)
                                 {
                                     if (group.ZusatzfunktionStatus != null)
@@ -353,33 +353,33 @@ namespace Config_Tool.Tabs
                                         switch ((cGroupSlot.eZusatzfunktionStatus)group.ZusatzfunktionStatus)
                                         {
                                             case cGroupSlot.eZusatzfunktionStatus.INACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_1";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
                                             case cGroupSlot.eZusatzfunktionStatus.STANDBY:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_2";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
                                             case cGroupSlot.eZusatzfunktionStatus.ACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_3";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
                                     }
                                     else
-                                        nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 }
 
                                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.SEQUENCE && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), new object[] { nameID, (dVoidMethodObject)SequenceFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), new object[] { textKey, (dVoidMethodObject)SequenceFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
                                 else
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), nameID, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                             }
 
                             if (cTORRILOR.m_gateway.LightcontrolCapable)
                             {
-                                var nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER)
                                 {
                                     if (group.ZusatzfunktionStatus != null)
@@ -387,27 +387,27 @@ namespace Config_Tool.Tabs
                                         switch ((cGroupSlot.eZusatzfunktionStatus)group.ZusatzfunktionStatus)
                                         {
                                             case cGroupSlot.eZusatzfunktionStatus.INACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_1";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
                                             case cGroupSlot.eZusatzfunktionStatus.STANDBY:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_2";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_2";
                                                 break;
                                             case cGroupSlot.eZusatzfunktionStatus.ACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_3";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
                                     }
                                     else
-                                        nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_0";
                                 }
 
                                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), new object[] { nameID, (dVoidMethodObject)LightsensorFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), new object[] { textKey, (dVoidMethodObject)LightsensorFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
                                 else
                                 {
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), nameID, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                             }
 
@@ -418,7 +418,7 @@ namespace Config_Tool.Tabs
                                 // filled in every row.
                                 if (group.Zusatzfunktion != null && group.Zusatzfunktion == cGroupSlot.eZusatzfunktion.LICHTREGLER && group.Regler != null)
                                 {
-                                    var nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                    var textKey = "GROUPS_DATA_ITEM_TXT_0";
                                     if (group.Regler.SlaveOffsetStatus != null)
                                     {
                                         // Only IDLE and CONTROL are mapped. Any other status keeps
@@ -426,26 +426,26 @@ namespace Config_Tool.Tabs
                                         switch ((cRegler.eStatus)group.Regler.SlaveOffsetStatus)
                                         {
                                             case cRegler.eStatus.INACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_1";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_1";
                                                 break;
                                             case cRegler.eStatus.ACTIVE:
-                                                nameID = "GROUPS_DATA_ITEM_TXT_3";
+                                                textKey = "GROUPS_DATA_ITEM_TXT_3";
                                                 break;
                                         }
                                     }
                                     else
-                                        nameID = "GROUPS_DATA_ITEM_TXT_0";
+                                        textKey = "GROUPS_DATA_ITEM_TXT_0";
 
                                     if (m_mode == cApplicationHub.eMode.CONFIG)
-                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), new object[] { nameID, (dVoidMethodObject)SlaveOffsetStatusFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), new object[] { textKey, (dVoidMethodObject)SlaveOffsetStatusFunction_Click, group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                     else
-                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(nameID), nameID, DataGridViewContentAlignment.TopCenter));
+                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(textKey), textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                                 else
                                 {
-                                    var nameID = "GROUPS_DATA_ITEM_TXT_0";
-                                    var name = cLanguageHandler.GetLanguageItem(nameID);
-                                    cells.Add(new cDataGridCell(name, nameID, DataGridViewContentAlignment.TopCenter));
+                                    var textKey = "GROUPS_DATA_ITEM_TXT_0";
+                                    var text = cLanguageHandler.GetLanguageItem(textKey);
+                                    cells.Add(new cDataGridCell(text, textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                             }
 
@@ -462,24 +462,24 @@ namespace Config_Tool.Tabs
                                     elments.Add(cApplicationHub.LOW_WARNING_COLOR);
                                     elments.AddRange(group.Regler.SlaveOffsetTextArray);
 
-                                    var nameID = null as string;
-                                    var name = group.Regler.SlaveOffsetText;
-                                    if (name == "")
+                                    var textKey = null as string;
+                                    var offsetText = group.Regler.SlaveOffsetText;
+                                    if (offsetText == "")
                                     {
-                                        nameID = "GROUPS_DATA_ITEM_TXT_0";
-                                        name = cLanguageHandler.GetLanguageItem(nameID);
+                                        textKey = "GROUPS_DATA_ITEM_TXT_0";
+                                        offsetText = cLanguageHandler.GetLanguageItem(textKey);
                                     }
 
                                     if (m_mode == cApplicationHub.eMode.CONFIG)
-                                        cells.Add(new cDataGridCell(name, new object[] { nameID, (dVoidMethodObject)SlaveOffset_Change, group, name }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewComboBoxCell), false, elments));
+                                        cells.Add(new cDataGridCell(offsetText, new object[] { textKey, (dVoidMethodObject)SlaveOffset_Change, group, offsetText }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewComboBoxCell), false, elments));
                                     else
-                                        cells.Add(new cDataGridCell(name, nameID, DataGridViewContentAlignment.TopCenter));
+                                        cells.Add(new cDataGridCell(offsetText, textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                                 else
                                 {
-                                    var nameID = "GROUPS_DATA_ITEM_TXT_0";
-                                    var name = cLanguageHandler.GetLanguageItem(nameID);
-                                    cells.Add(new cDataGridCell(name, nameID, DataGridViewContentAlignment.TopCenter));
+                                    var textKey = "GROUPS_DATA_ITEM_TXT_0";
+                                    var text = cLanguageHandler.GetLanguageItem(textKey);
+                                    cells.Add(new cDataGridCell(text, textKey, DataGridViewContentAlignment.TopCenter));
                                 }
                             }
 
@@ -595,17 +595,17 @@ namespace Config_Tool.Tabs
                     if (brightness > -1)
                         cTORRILOR.m_gateway.SetKNXGroupLevel(group.Number, (byte)brightness, false, null);
 
-                    string nameID = null;
+                    string textKey = null;
                     var brightnessText = group.BrightnessText;
                     if (brightnessText == "")
                     {
-                        nameID = "GROUPS_DATA_ITEM_TXT_0";
-                        brightnessText = cLanguageHandler.GetLanguageItem(nameID);
+                        textKey = "GROUPS_DATA_ITEM_TXT_0";
+                        brightnessText = cLanguageHandler.GetLanguageItem(textKey);
                     }
 
                     // The key is updated along with the value so a later language pass neither
                     // translates live text nor leaves a placeholder untranslated.
-                    tag[0] = nameID;
+                    tag[0] = textKey;
                     activeCell.Value = brightnessText;
 
                     // This callback runs UpdateTab, which rebuilds the grid while the edit event
@@ -798,15 +798,15 @@ namespace Config_Tool.Tabs
 
                             // The cell is refreshed from the Regler, not from the chosen text, so
                             // it shows what the gateway state now holds.
-                            string nameID = null;
+                            string textKey = null;
                             var offsetText = group.Regler.SlaveOffsetText;
                             if (offsetText == "")
                             {
-                                nameID = "GROUPS_DATA_ITEM_TXT_0";
-                                offsetText = cLanguageHandler.GetLanguageItem(nameID);
+                                textKey = "GROUPS_DATA_ITEM_TXT_0";
+                                offsetText = cLanguageHandler.GetLanguageItem(textKey);
                             }
 
-                            tag[0] = nameID;
+                            tag[0] = textKey;
                             activeCell.Value = offsetText;
 
                             if (cApplicationHub.m_gateway_update_callback != null)
