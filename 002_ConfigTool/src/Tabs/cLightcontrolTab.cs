@@ -205,73 +205,73 @@ namespace Config_Tool.Tabs
                                 cells.Add(new cDataGridCell(group.Name, null, DataGridViewContentAlignment.TopLeft));
 
                                 // Status
-                                string tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                string status_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                 if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.INACTIVE)
                                 {
                                     // Status setzen
-                                    tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_1";
+                                    status_key = "LIGHTSENSOR_DATA_ITEM_TXT_1";
                                 }
                                 else if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.STANDBY)
                                 {
                                     // Status setzen
-                                    tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_2";
+                                    status_key = "LIGHTSENSOR_DATA_ITEM_TXT_2";
                                 }
                                 else if (group.ZusatzfunktionStatus == cGroupSlot.eZusatzfunktionStatus.ACTIVE)
                                 {
                                     // Status setzen
-                                    tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_3";
+                                    status_key = "LIGHTSENSOR_DATA_ITEM_TXT_3";
                                 }
 
                                 // Je nach Modus
                                 if (m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag1), new object[] { tag1, new dVoidMethodObject(LightcontrolFunction_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(status_key), new object[] { status_key, new dVoidMethodObject(LightcontrolFunction_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
                                 else
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag1), tag1, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(status_key), status_key, DataGridViewContentAlignment.TopCenter));
                                 }
 
                                 // Tag bestimmen
-                                object tag2 = null;
-                                string text = group.Regler.SetValueText;
+                                object set_value_key = null;
+                                string set_value_text = group.Regler.SetValueText;
                                 // An empty text is replaced by the placeholder item TXT_0, and its
                                 // key goes into the tag. The language handler can then
                                 // re-translate the placeholder, while real values keep a null tag
                                 // and are left as they are.
-                                if (text == "")
+                                if (set_value_text == "")
                                 {
-                                    tag2 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                    text = cLanguageHandler.GetLanguageItem(tag2 as string);
+                                    set_value_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    set_value_text = cLanguageHandler.GetLanguageItem(set_value_key as string);
                                 }
 
                                 // Zelle hinzufügen
-                                cells.Add(new cDataGridCell(text, tag2, DataGridViewContentAlignment.TopCenter));
+                                cells.Add(new cDataGridCell(set_value_text, set_value_key, DataGridViewContentAlignment.TopCenter));
 
                                 // Wenn Gateway KNX-Gruppe kann und nicht im Statusmodus ist
                                 if (cTORRILOR.m_gateway.KNXGroupCapable && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Tag bestimmen
-                                    object tag3 = null;
-                                    string lvalue = group.BrightnessText;
-                                    if (lvalue == "")
+                                    object brightness_key = null;
+                                    string brightness_text = group.BrightnessText;
+                                    if (brightness_text == "")
                                     {
-                                        tag3 = "GROUPS_DATA_ITEM_TXT_0";
-                                        lvalue = cLanguageHandler.GetLanguageItem(tag3 as string);
+                                        brightness_key = "GROUPS_DATA_ITEM_TXT_0";
+                                        brightness_text = cLanguageHandler.GetLanguageItem(brightness_key as string);
                                     }
 
                                     // Je nach Modus
                                     if (m_mode == cApplicationHub.eMode.CONFIG)
                                     {
                                         // Zelle hinzufügen
-                                        cells.Add(new cDataGridCell(lvalue, new object[] { tag3, new dVoidMethodObject(Brightness_Change), group, lvalue }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.LOW_WARNING_COLOR));
+                                        cells.Add(new cDataGridCell(brightness_text, new object[] { brightness_key, new dVoidMethodObject(Brightness_Change), group, brightness_text }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.LOW_WARNING_COLOR));
                                     }
                                     else
                                     {
                                         // Zelle hinzufügen
-                                        cells.Add(new cDataGridCell(lvalue, tag3, DataGridViewContentAlignment.TopCenter));
+                                        cells.Add(new cDataGridCell(brightness_text, brightness_key, DataGridViewContentAlignment.TopCenter));
                                     }
                                 }
 
@@ -279,7 +279,7 @@ namespace Config_Tool.Tabs
                                 if (cTORRILOR.m_gateway.KNXGroupCapable && m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Tag bestimmen
-                                    object tag4 = "GROUPS_DATA_ITEM_TXT_0";
+                                    object switch_key = "GROUPS_DATA_ITEM_TXT_0";
                                     // The test is true when Brightness is null or non-zero, so the
                                     // inner check decides between null and non-zero. Null and zero
                                     // both give TXT_5, and any non-zero value gives TXT_6. This is
@@ -289,79 +289,79 @@ namespace Config_Tool.Tabs
                                     {
                                         if ((int?)group.Brightness != null)
                                         {
-                                            tag4 = "GROUPS_DATA_ITEM_TXT_6";
+                                            switch_key = "GROUPS_DATA_ITEM_TXT_6";
                                         }
                                         else
                                         {
-                                            tag4 = "GROUPS_DATA_ITEM_TXT_5";
+                                            switch_key = "GROUPS_DATA_ITEM_TXT_5";
                                         }
                                     }
                                     else
                                     {
-                                        tag4 = "GROUPS_DATA_ITEM_TXT_5";
+                                        switch_key = "GROUPS_DATA_ITEM_TXT_5";
                                     }
 
                                     // Je nach Modus
                                     if (m_mode == cApplicationHub.eMode.CONFIG)
                                     {
                                         // Zelle hinzufügen
-                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag4 as string), new object[] { tag4, new dVoidMethodObject(SwitchOnOffGroup_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(switch_key as string), new object[] { switch_key, new dVoidMethodObject(SwitchOnOffGroup_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                     }
                                 }
                                 
                                 // Tag bestimmen
-                                object tag5 = null;
-                                string text1 = group.Regler.TargetValueText;
-                                if (text1 == "")
+                                object target_value_key = null;
+                                string target_value_text = group.Regler.TargetValueText;
+                                if (target_value_text == "")
                                 {
-                                    tag5  = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                    text1 = cLanguageHandler.GetLanguageItem(tag5 as string);
+                                    target_value_key  = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    target_value_text = cLanguageHandler.GetLanguageItem(target_value_key as string);
                                 }
 
                                 // Je nach Modus
                                 if (m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(text1, new object[] { tag5, new dVoidMethodObject(TargetValue_Change), group, text1 }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.HIGH_WARNING_COLOR));
+                                    cells.Add(new cDataGridCell(target_value_text, new object[] { target_value_key, new dVoidMethodObject(TargetValue_Change), group, target_value_text }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.HIGH_WARNING_COLOR));
                                 }
                                 else
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(text1, tag5, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(target_value_text, target_value_key, DataGridViewContentAlignment.TopCenter));
                                 }
 
                                 // Tag bestimmen
-                                object tag6 = null;
-                                string text2 = group.Regler.CurrentTargetValueText;
-                                if (text2 == "")
+                                object current_target_value_key = null;
+                                string current_target_value_text = group.Regler.CurrentTargetValueText;
+                                if (current_target_value_text == "")
                                 {
-                                    tag6 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                    text2 = cLanguageHandler.GetLanguageItem(tag6 as string);
+                                    current_target_value_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    current_target_value_text = cLanguageHandler.GetLanguageItem(current_target_value_key as string);
                                 }
 
                                 // Zelle hinzufügen
-                                cells.Add(new cDataGridCell(text2, tag6, DataGridViewContentAlignment.TopCenter));
+                                cells.Add(new cDataGridCell(current_target_value_text, current_target_value_key, DataGridViewContentAlignment.TopCenter));
 
                                 // StringReplace bestimmen
-                                string tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_0_StringReplace";
+                                string actual_value_mode_key = "LIGHTSENSOR_DATA_ITEM_TXT_0_StringReplace";
                                 if (group.Regler.ActualValueMode == cRegler.eActualValueMode.LOWEST)
                                 {
                                     // Status setzen
-                                    tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_7_StringReplace";
+                                    actual_value_mode_key = "LIGHTSENSOR_DATA_ITEM_TXT_7_StringReplace";
                                 }
                                 else if (group.Regler.ActualValueMode == cRegler.eActualValueMode.AVERAGE)
                                 {
                                     // Status setzen
-                                    tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_8_StringReplace";
+                                    actual_value_mode_key = "LIGHTSENSOR_DATA_ITEM_TXT_8_StringReplace";
                                 }
                                 else if (group.Regler.ActualValueMode == cRegler.eActualValueMode.HIGHEST)
                                 {
                                     // Status setzen
-                                    tag7 = "LIGHTSENSOR_DATA_ITEM_TXT_9_StringReplace";
+                                    actual_value_mode_key = "LIGHTSENSOR_DATA_ITEM_TXT_9_StringReplace";
                                 }
 
                                 // Zelle hinzufügen
-                                cells.Add(new cDataGridCell(group.Regler.ActualValueText + " (" + cLanguageHandler.GetLanguageItem(tag7) + ")", tag7, group.Regler.ActualValueText + " (%s)", DataGridViewContentAlignment.TopCenter));
+                                cells.Add(new cDataGridCell(group.Regler.ActualValueText + " (" + cLanguageHandler.GetLanguageItem(actual_value_mode_key) + ")", actual_value_mode_key, group.Regler.ActualValueText + " (%s)", DataGridViewContentAlignment.TopCenter));
 
                                 // Wenn Gateway Lichtsensor kann
                                 if (cTORRILOR.m_gateway.LightsensorCapable)
@@ -370,100 +370,100 @@ namespace Config_Tool.Tabs
                                     for (int i = 0; i < cTORRILOR.m_gateway.m_device.NumSensorsSupported; i++)
                                     {
                                         // Tag bestimmen
-                                        object tag = null;
-                                        string text3 = "";
+                                        object sensor_value_key = null;
+                                        string sensor_value_text = "";
                                         // A sensor value is shown only if the sensor is assigned
                                         // to this controller. Unassigned sensors, and assigned
                                         // sensors with an empty ValueText, both show the
                                         // placeholder.
                                         if (group.Regler.m_assigned_sensors.Contains(output.GetSensor(i)))
                                         {
-                                            text3 = output.GetSensor(i).ValueText;
+                                            sensor_value_text = output.GetSensor(i).ValueText;
                                         }
-                                        if (text3 == "")
+                                        if (sensor_value_text == "")
                                         {
-                                            tag = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                            text3 = cLanguageHandler.GetLanguageItem(tag as string);
+                                            sensor_value_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                            sensor_value_text = cLanguageHandler.GetLanguageItem(sensor_value_key as string);
                                         }
 
                                         // Zelle hinzufügen
-                                        cells.Add(new cDataGridCell(text3, tag, DataGridViewContentAlignment.TopCenter));
+                                        cells.Add(new cDataGridCell(sensor_value_text, sensor_value_key, DataGridViewContentAlignment.TopCenter));
                                     }
                                 }
 
                                 // Tag bestimmen
-                                string tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                string amplifying_factor_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                 if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.LOW)
                                 {
                                     // Status setzen
-                                    tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_10";
+                                    amplifying_factor_key = "LIGHTSENSOR_DATA_ITEM_TXT_10";
                                 }
                                 else if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.MIDDLE)
                                 {
                                     // Status setzen
-                                    tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_11";
+                                    amplifying_factor_key = "LIGHTSENSOR_DATA_ITEM_TXT_11";
                                 }
                                 else if (group.Regler.AmplifyingFactor == cRegler.eAmplifyingFactor.HIGH)
                                 {
                                     // Status setzen
-                                    tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_12";
+                                    amplifying_factor_key = "LIGHTSENSOR_DATA_ITEM_TXT_12";
                                 }
                                 else
                                 {
-                                    tag8 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    amplifying_factor_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                 }
 
                                 // Zelle hinzufügen
-                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag8), tag8, DataGridViewContentAlignment.TopCenter));
+                                cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(amplifying_factor_key), amplifying_factor_key, DataGridViewContentAlignment.TopCenter));
 
                                 // Tag bestimmen
-                                object tag9 = null;
-                                string text4 = group.Regler.DaylightCompensationFactorText;
-                                if (text4 == "")
+                                object daylight_compensation_key = null;
+                                string daylight_compensation_text = group.Regler.DaylightCompensationFactorText;
+                                if (daylight_compensation_text == "")
                                 {
-                                    tag9 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                    text4 = cLanguageHandler.GetLanguageItem(tag9 as string);
+                                    daylight_compensation_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    daylight_compensation_text = cLanguageHandler.GetLanguageItem(daylight_compensation_key as string);
                                 }
 
                                 // Je nach Modus
                                 if (m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(text4, new object[] { tag9, new dVoidMethodObject(DaylightCompensation_Change), group, text4 }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.HIGH_WARNING_COLOR));
+                                    cells.Add(new cDataGridCell(daylight_compensation_text, new object[] { daylight_compensation_key, new dVoidMethodObject(DaylightCompensation_Change), group, daylight_compensation_text }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewTextBoxCell), false, cApplicationHub.HIGH_WARNING_COLOR));
                                 }
                                 else
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(text4, tag9, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(daylight_compensation_text, daylight_compensation_key, DataGridViewContentAlignment.TopCenter));
                                 }
 
                                 // Tag bestimmen
-                                string tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                string slave_offset_status_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                 if (group.Regler.SlaveOffsetStatus == cRegler.eStatus.INACTIVE)
                                 {
                                     // Setzen auf aus
-                                    tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_1";
+                                    slave_offset_status_key = "LIGHTSENSOR_DATA_ITEM_TXT_1";
                                 }
                                 else if (group.Regler.SlaveOffsetStatus == cRegler.eStatus.ACTIVE)
                                 {
                                     // Setzen auf an
-                                    tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_3";
+                                    slave_offset_status_key = "LIGHTSENSOR_DATA_ITEM_TXT_3";
                                 }
                                 else
                                 {
-                                    tag10 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    slave_offset_status_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                 }
 
                                 // Je nach Modus
                                 if (m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag10), new object[] { tag10, new dVoidMethodObject(SlaveOffsetStatusFunction_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(slave_offset_status_key), new object[] { slave_offset_status_key, new dVoidMethodObject(SlaveOffsetStatusFunction_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                 }
                                 else
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag10), tag10, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(slave_offset_status_key), slave_offset_status_key, DataGridViewContentAlignment.TopCenter));
                                 }
 
                                 // ZusatzList erstellen
@@ -476,28 +476,28 @@ namespace Config_Tool.Tabs
                                 additionalitems.AddRange(group.Regler.SlaveOffsetTextArray);
 
                                 // Tag bestimmen
-                                object tag11 = null;
-                                string text5 = group.Regler.SlaveOffsetText;
-                                if (text5 == "")
+                                object slave_offset_key = null;
+                                string slave_offset_text = group.Regler.SlaveOffsetText;
+                                if (slave_offset_text == "")
                                 {
-                                    tag11 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                                    text5 = cLanguageHandler.GetLanguageItem(tag11 as string);
+                                    slave_offset_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                    slave_offset_text = cLanguageHandler.GetLanguageItem(slave_offset_key as string);
                                 }
 
                                 // Je nach Modus
                                 if (m_mode == cApplicationHub.eMode.CONFIG)
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(text5, new object[] { tag11, new dVoidMethodObject(SlaveOffset_Change), group, text5 }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewComboBoxCell), false, additionalitems));
+                                    cells.Add(new cDataGridCell(slave_offset_text, new object[] { slave_offset_key, new dVoidMethodObject(SlaveOffset_Change), group, slave_offset_text }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewComboBoxCell), false, additionalitems));
                                 }
                                 else
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(text5, tag11, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(slave_offset_text, slave_offset_key, DataGridViewContentAlignment.TopCenter));
                                 }
 
                                 // Tag bestimmen
-                                string tag12 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                string calibration_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                 // When calibration is active the cell shows TXT_3 and is not a
                                 // button, so a running calibration cannot be restarted from the
                                 // grid. When it is null or false, CONFIG mode shows a clickable
@@ -505,7 +505,7 @@ namespace Config_Tool.Tabs
                                 if (group.Regler.CalibrationActive == true)
                                 {
                                     // Abgleich aktiv
-                                    tag12 = "LIGHTSENSOR_DATA_ITEM_TXT_3";
+                                    calibration_key = "LIGHTSENSOR_DATA_ITEM_TXT_3";
                                 }
                                 else
                                 {
@@ -513,12 +513,12 @@ namespace Config_Tool.Tabs
                                     if (m_mode == cApplicationHub.eMode.CONFIG)
                                     {
                                         // Setzen auf Abgleich
-                                        tag12 = "LIGHTSENSOR_DATA_ITEM_TXT_13";
+                                        calibration_key = "LIGHTSENSOR_DATA_ITEM_TXT_13";
                                     }
                                     else
                                     {
                                         // Nichts anzeigen
-                                        tag12 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                                        calibration_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
                                     }
                                 }
 
@@ -529,18 +529,18 @@ namespace Config_Tool.Tabs
                                     if (group.Regler.CalibrationActive == false || group.Regler.CalibrationActive == null)
                                     {
                                         // Zelle hinzufügen
-                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag12), new object[] { tag12, new dVoidMethodObject(Calibration_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
+                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(calibration_key), new object[] { calibration_key, new dVoidMethodObject(Calibration_Click), group }, DataGridViewContentAlignment.TopCenter, typeof(DataGridViewButtonCell), false));
                                     }
                                     else
                                     {
                                         // Zelle hinzufügen
-                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag12), tag12, DataGridViewContentAlignment.TopCenter));
+                                        cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(calibration_key), calibration_key, DataGridViewContentAlignment.TopCenter));
                                     }
                                 }
                                 else
                                 {
                                     // Zelle hinzufügen
-                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(tag12), tag12, DataGridViewContentAlignment.TopCenter));
+                                    cells.Add(new cDataGridCell(cLanguageHandler.GetLanguageItem(calibration_key), calibration_key, DataGridViewContentAlignment.TopCenter));
                                 }
 
                                 // Zeile hinzufügen
@@ -727,16 +727,16 @@ namespace Config_Tool.Tabs
                     }
 
                     // Tag bestimmen
-                    object tag1 = null;
+                    object text_key = null;
                     string text = group.BrightnessText;
                     if (text == "")
                     {
-                        tag1 = "GROUPS_DATA_ITEM_TXT_0";
-                        text = cLanguageHandler.GetLanguageItem(tag1 as string);
+                        text_key = "GROUPS_DATA_ITEM_TXT_0";
+                        text = cLanguageHandler.GetLanguageItem(text_key as string);
                     }
 
                     // Tag ersetzen
-                    tag[0] = tag1;
+                    tag[0] = text_key;
 
                     // Alter Wert ersetzen
                     cell.Value = text;
@@ -839,16 +839,16 @@ namespace Config_Tool.Tabs
                         }
 
                         // Tag bestimmen
-                        object tag1 = null;
+                        object text_key = null;
                         string text = group.Regler.TargetValueText;
                         if (text == "")
                         {
-                            tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                            text = cLanguageHandler.GetLanguageItem(tag1 as string);
+                            text_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                            text = cLanguageHandler.GetLanguageItem(text_key as string);
                         }
 
                         // Tag ersetzen
-                        tag[0] = tag1;
+                        tag[0] = text_key;
 
                         // Alter Wert ersetzen
                         cell.Value = text;
@@ -916,16 +916,16 @@ namespace Config_Tool.Tabs
                         }
 
                         // Tag bestimmen
-                        object tag1 = null;
+                        object text_key = null;
                         string text = group.Regler.DaylightCompensationFactorText;
                         if (text == "")
                         {
-                            tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                            text = cLanguageHandler.GetLanguageItem(tag1 as string);
+                            text_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                            text = cLanguageHandler.GetLanguageItem(text_key as string);
                         }
 
                         // Tag ersetzen
-                        tag[0] = tag1;
+                        tag[0] = text_key;
 
                         // Alter Wert ersetzen
                         cell.Value = text;
@@ -1036,16 +1036,16 @@ namespace Config_Tool.Tabs
                         }
 
                         // Tag bestimmen
-                        object tag1 = null;
+                        object text_key = null;
                         string text = group.Regler.SlaveOffsetText;
                         if (text == "")
                         {
-                            tag1 = "LIGHTSENSOR_DATA_ITEM_TXT_0";
-                            text = cLanguageHandler.GetLanguageItem(tag1 as string);
+                            text_key = "LIGHTSENSOR_DATA_ITEM_TXT_0";
+                            text = cLanguageHandler.GetLanguageItem(text_key as string);
                         }
 
                         // Tag ersetzen
-                        tag[0] = tag1;
+                        tag[0] = text_key;
 
                         // Alter Wert ersetzen
                         cell.Value = text;
