@@ -506,7 +506,7 @@ namespace Config_Tool.Tabs
         public void UpdateLanguage()
         {
             if (Parent != null)
-                SupportLibrary.LanguageHandler.cLanguageHandler.ReplaceRecursive((Control)Parent);
+                SupportLibrary.LanguageHandler.cLanguageHandler.ReplaceRecursive(Parent);
             else
                 SupportLibrary.LanguageHandler.cLanguageHandler.ReplaceRecursive(this);
         }        

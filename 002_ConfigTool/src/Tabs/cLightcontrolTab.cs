@@ -287,7 +287,7 @@ namespace Config_Tool.Tabs
                                     // choose a level of 0 or 255.
                                     if (group.Brightness != 0 || group.Brightness == null)
                                     {
-                                        if ((int?)group.Brightness != null)
+                                        if (group.Brightness != null)
                                         {
                                             switch_key = "GROUPS_DATA_ITEM_TXT_6";
                                         }
