@@ -1836,8 +1836,7 @@ namespace Config_Tool.Tabs
         {
             this.GroupsHorizontalMode = cApplicationHub.GroupHorizontalMode;
             this.AutoSizeFitting = cApplicationHub.AutoSizeFitting;
-            bool s = cApplicationHub.ShowErrorsInConfigMode;
-            this.ShowErrorsInConfigMode = s;
+            this.ShowErrorsInConfigMode = cApplicationHub.ShowErrorsInConfigMode;
             this.HideLastGroup = cApplicationHub.HideLastGroup;
             
             this.m_group_alignment.Click += new System.EventHandler(this.ToggleGroupAlignment);
