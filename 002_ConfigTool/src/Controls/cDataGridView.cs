@@ -144,29 +144,29 @@ namespace Config_Tool.Controls {
 					Columns.RemoveAt(Columns.Count - 1);
 				}
 				int existing_columns = Columns.Count;
-				for(int iCI1 = 0; iCI1 < header.Length; iCI1++) {
-					if(iCI1 < Columns.Count) {
+				for(int i = 0; i < header.Length; i++) {
+					if(i < Columns.Count) {
 						try {
 							// Only button columns are updated in place. For any other column type
 							// the cast gives null, the exception is swallowed, and that column
 							// keeps its old name, tag and width.
-							DataGridViewButtonColumn col = Columns[iCI1] as DataGridViewButtonColumn;
-							col.Name = header[iCI1].m_name;
-							col.Tag = header[iCI1].m_tag;
-							col.ToolTipText = header[iCI1].m_string_replace;
-							col.HeaderCell.Style.Alignment = header[iCI1].m_header_alignment;
-							if(header[iCI1].m_min_width > 0) {
-								col.MinimumWidth = header[iCI1].m_min_width;
+							DataGridViewButtonColumn col = Columns[i] as DataGridViewButtonColumn;
+							col.Name = header[i].m_name;
+							col.Tag = header[i].m_tag;
+							col.ToolTipText = header[i].m_string_replace;
+							col.HeaderCell.Style.Alignment = header[i].m_header_alignment;
+							if(header[i].m_min_width > 0) {
+								col.MinimumWidth = header[i].m_min_width;
 							}
 						} catch { }
 					} else {
 						DataGridViewButtonColumn col = new DataGridViewButtonColumn();
-						col.Name = header[iCI1].m_name;
-						col.Tag = header[iCI1].m_tag;
-						col.ToolTipText = header[iCI1].m_string_replace;
-						col.HeaderCell.Style.Alignment = header[iCI1].m_header_alignment;
-						if(header[iCI1].m_min_width > 0) {
-							col.MinimumWidth = header[iCI1].m_min_width;
+						col.Name = header[i].m_name;
+						col.Tag = header[i].m_tag;
+						col.ToolTipText = header[i].m_string_replace;
+						col.HeaderCell.Style.Alignment = header[i].m_header_alignment;
+						if(header[i].m_min_width > 0) {
+							col.MinimumWidth = header[i].m_min_width;
 						}
 						try {
 							Columns.Add(col);
@@ -177,14 +177,14 @@ namespace Config_Tool.Controls {
 				// columns keep their current sizing. A start width above 0 fills with that width
 				// as a starting point, 0 fills, and a negative value sizes the column to its
 				// contents.
-				for(int iCI1 = existing_columns; iCI1 < header.Length && iCI1 < Columns.Count; iCI1++) {
-					if(header[iCI1].m_start_width > 0) {
-						Columns[iCI1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-						Columns[iCI1].Width = header[iCI1].m_start_width;
-					} else if(header[iCI1].m_start_width == 0) {
-						Columns[iCI1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+				for(int i = existing_columns; i < header.Length && i < Columns.Count; i++) {
+					if(header[i].m_start_width > 0) {
+						Columns[i].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+						Columns[i].Width = header[i].m_start_width;
+					} else if(header[i].m_start_width == 0) {
+						Columns[i].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 					} else {
-						Columns[iCI1].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+						Columns[i].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
 					}
 				}
 			}
@@ -208,58 +208,58 @@ namespace Config_Tool.Controls {
 					r.HeaderCell.Tag = row.m_header_tag;
 					r.HeaderCell.ToolTipText = row.m_string_replace;
 					r.HeaderCell.Style.Alignment = row.m_header_alignment;
-					for(int iCI1 = 0; iCI1 < row.m_cells.Length; iCI1++) {
+					for(int i = 0; i < row.m_cells.Length; i++) {
 						// A null entry adds an empty cell, so every later cell keeps its column,
 						// as in ModifyRow.
-						if(row.m_cells[iCI1] == null) {
+						if(row.m_cells[i] == null) {
 							r.Cells.Add(new DataGridViewTextBoxCell());
 						} else {
 							DataGridViewCell c = null;
-							if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewButtonCell)) {
+							if(row.m_cells[i].m_cell_type == typeof(DataGridViewButtonCell)) {
 								c = new DataGridViewButtonCell();
-								c.Value = row.m_cells[iCI1].m_value;
-								c.Style.Alignment = row.m_cells[iCI1].m_alignement;
+								c.Value = row.m_cells[i].m_value;
+								c.Style.Alignment = row.m_cells[i].m_alignement;
 								// Button cells always get the control's default back colour; a
 								// colour in the cell description is ignored for them.
 								c.Style.BackColor = DefaultBackColor;
-								c.Tag = row.m_cells[iCI1].m_tag;
-							} else if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewComboBoxCell)) {
+								c.Tag = row.m_cells[i].m_tag;
+							} else if(row.m_cells[i].m_cell_type == typeof(DataGridViewComboBoxCell)) {
 								DataGridViewComboBoxCell box = new DataGridViewComboBoxCell();
 								// A colour as the first item of the list becomes the drop-down's
 								// back colour and is skipped; the caller's list stays as it is.
 								// Example: [Red, "A", "B"] gives a red box with items A and B.
-								if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+								if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(List<object>) && (row.m_cells[i].m_data as List<object>).Count > 0) {
 									int first_item = 0;
-									if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
-										box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
+									if((row.m_cells[i].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
+										box.Style.BackColor = (System.Drawing.Color)((row.m_cells[i].m_data as List<object>)[0]);
 										first_item = 1;
 									}
-									box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
+									box.Items.AddRange((row.m_cells[i].m_data as List<object>).GetRange(first_item, (row.m_cells[i].m_data as List<object>).Count - first_item).ToArray());
 								}
 								// The value is assigned only when it is one of the items, so a
 								// value outside the list leaves the drop-down empty.
-								if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
-									box.Value = row.m_cells[iCI1].m_value;
+								if(box.Items.Contains(row.m_cells[i].m_value)) {
+									box.Value = row.m_cells[i].m_value;
 								}
 								c = box;
-								c.Style.Alignment = row.m_cells[iCI1].m_alignement;
-								c.Tag = row.m_cells[iCI1].m_tag;
+								c.Style.Alignment = row.m_cells[i].m_alignement;
+								c.Tag = row.m_cells[i].m_tag;
 							} else {
 								c = new DataGridViewTextBoxCell();
-								c.Value = row.m_cells[iCI1].m_value;
-								c.Style.Alignment = row.m_cells[iCI1].m_alignement;
-								c.Tag = row.m_cells[iCI1].m_tag;
+								c.Value = row.m_cells[i].m_value;
+								c.Style.Alignment = row.m_cells[i].m_alignement;
+								c.Tag = row.m_cells[i].m_tag;
 								// Text cells take a back colour only when the cell data is a
 								// Color; any other data is ignored.
-								if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(System.Drawing.Color)) {
-									c.Style.BackColor = (System.Drawing.Color)row.m_cells[iCI1].m_data;
+								if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(System.Drawing.Color)) {
+									c.Style.BackColor = (System.Drawing.Color)row.m_cells[i].m_data;
 								}
 							}
 							r.Cells.Add(c);
 							// Read-only and tooltip are set after the cell joins the row, while
 							// all other properties are set before.
-							c.ReadOnly = row.m_cells[iCI1].m_read_only;
-							c.ToolTipText = row.m_cells[iCI1].m_string_replace;
+							c.ReadOnly = row.m_cells[i].m_read_only;
+							c.ToolTipText = row.m_cells[i].m_string_replace;
 						}
 					}
 					// Rows stay at least 20 pixels high even when automatic row sizing would make
@@ -288,20 +288,20 @@ namespace Config_Tool.Controls {
 					while(r.Cells.Count > row.m_cells.Length && r.Cells.Count > 0) {
 						r.Cells.RemoveAt(r.Cells.Count - 1);
 					}
-					for(int iCI1 = 0; iCI1 < row.m_cells.Length; iCI1++) {
-						if(iCI1 < r.Cells.Count) {
+					for(int i = 0; i < row.m_cells.Length; i++) {
+						if(i < r.Cells.Count) {
 							// A null entry leaves the existing cell at that position unchanged.
-							if(row.m_cells[iCI1] != null) {
+							if(row.m_cells[i] != null) {
 								// A cell is reused only when its exact type matches the requested
 								// one; otherwise a new cell replaces it at the same index.
-								if(row.m_cells[iCI1].m_cell_type == r.Cells[iCI1].GetType()) {
-									DataGridViewCell cell = r.Cells[iCI1];
-									if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewButtonCell)) {
-										cell.Value = row.m_cells[iCI1].m_value;
-										cell.Style.Alignment = row.m_cells[iCI1].m_alignement;
+								if(row.m_cells[i].m_cell_type == r.Cells[i].GetType()) {
+									DataGridViewCell cell = r.Cells[i];
+									if(row.m_cells[i].m_cell_type == typeof(DataGridViewButtonCell)) {
+										cell.Value = row.m_cells[i].m_value;
+										cell.Style.Alignment = row.m_cells[i].m_alignement;
 										cell.Style.BackColor = DefaultBackColor;
-										cell.Tag = row.m_cells[iCI1].m_tag;
-									} else if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewComboBoxCell)) {
+										cell.Tag = row.m_cells[i].m_tag;
+									} else if(row.m_cells[i].m_cell_type == typeof(DataGridViewComboBoxCell)) {
 										try {
 											DataGridViewComboBoxCell box = cell as DataGridViewComboBoxCell;
 											// The value is cleared before the items so that it
@@ -309,121 +309,121 @@ namespace Config_Tool.Controls {
 											// list.
 											box.Value = null;
 											box.Items.Clear();
-											if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+											if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(List<object>) && (row.m_cells[i].m_data as List<object>).Count > 0) {
 												// Same colour rule as in AddRow: the leading colour
 												// is skipped, and the caller's list stays as it is.
 												int first_item = 0;
-												if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
-													box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
+												if((row.m_cells[i].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
+													box.Style.BackColor = (System.Drawing.Color)((row.m_cells[i].m_data as List<object>)[0]);
 													first_item = 1;
 												}
-												box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
+												box.Items.AddRange((row.m_cells[i].m_data as List<object>).GetRange(first_item, (row.m_cells[i].m_data as List<object>).Count - first_item).ToArray());
 											}
-											if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
-												box.Value = row.m_cells[iCI1].m_value;
+											if(box.Items.Contains(row.m_cells[i].m_value)) {
+												box.Value = row.m_cells[i].m_value;
 											}
-											cell.Style.Alignment = row.m_cells[iCI1].m_alignement;
-											cell.Tag = row.m_cells[iCI1].m_tag;
+											cell.Style.Alignment = row.m_cells[i].m_alignement;
+											cell.Tag = row.m_cells[i].m_tag;
 										} catch { }
 									} else {
-										cell.Value = row.m_cells[iCI1].m_value;
-										cell.Style.Alignment = row.m_cells[iCI1].m_alignement;
-										cell.Tag = row.m_cells[iCI1].m_tag;
+										cell.Value = row.m_cells[i].m_value;
+										cell.Style.Alignment = row.m_cells[i].m_alignement;
+										cell.Tag = row.m_cells[i].m_tag;
 										// If no colour is given, the reused cell keeps its
 										// previous back colour; it is not reset.
-										if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(System.Drawing.Color)) {
-											cell.Style.BackColor = (System.Drawing.Color)row.m_cells[iCI1].m_data;
+										if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(System.Drawing.Color)) {
+											cell.Style.BackColor = (System.Drawing.Color)row.m_cells[i].m_data;
 										}
 									}
-									cell.ReadOnly = row.m_cells[iCI1].m_read_only;
-									cell.ToolTipText = row.m_cells[iCI1].m_string_replace;
+									cell.ReadOnly = row.m_cells[i].m_read_only;
+									cell.ToolTipText = row.m_cells[i].m_string_replace;
 								} else {
 									DataGridViewCell c = null;
-									if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewButtonCell)) {
+									if(row.m_cells[i].m_cell_type == typeof(DataGridViewButtonCell)) {
 										c = new DataGridViewButtonCell();
-										c.Value = row.m_cells[iCI1].m_value;
-										c.Style.Alignment = row.m_cells[iCI1].m_alignement;
+										c.Value = row.m_cells[i].m_value;
+										c.Style.Alignment = row.m_cells[i].m_alignement;
 										c.Style.BackColor = DefaultBackColor;
-										c.Tag = row.m_cells[iCI1].m_tag;
-									} else if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewComboBoxCell)) {
+										c.Tag = row.m_cells[i].m_tag;
+									} else if(row.m_cells[i].m_cell_type == typeof(DataGridViewComboBoxCell)) {
 										DataGridViewComboBoxCell box = new DataGridViewComboBoxCell();
 										box.Value = null;
 										box.Items.Clear();
-										if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+										if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(List<object>) && (row.m_cells[i].m_data as List<object>).Count > 0) {
 											int first_item = 0;
-											if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
-												box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
+											if((row.m_cells[i].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
+												box.Style.BackColor = (System.Drawing.Color)((row.m_cells[i].m_data as List<object>)[0]);
 												first_item = 1;
 											}
-											box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
+											box.Items.AddRange((row.m_cells[i].m_data as List<object>).GetRange(first_item, (row.m_cells[i].m_data as List<object>).Count - first_item).ToArray());
 										}
-										if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
-											box.Value = row.m_cells[iCI1].m_value;
+										if(box.Items.Contains(row.m_cells[i].m_value)) {
+											box.Value = row.m_cells[i].m_value;
 										}
 										c = box;
-										c.Style.Alignment = row.m_cells[iCI1].m_alignement;
-										c.Tag = row.m_cells[iCI1].m_tag;
+										c.Style.Alignment = row.m_cells[i].m_alignement;
+										c.Tag = row.m_cells[i].m_tag;
 									} else {
 										c = new DataGridViewTextBoxCell();
-										c.Value = row.m_cells[iCI1].m_value;
-										c.Style.Alignment = row.m_cells[iCI1].m_alignement;
-										c.Tag = row.m_cells[iCI1].m_tag;
-										if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(System.Drawing.Color)) {
-											c.Style.BackColor = (System.Drawing.Color)row.m_cells[iCI1].m_data;
+										c.Value = row.m_cells[i].m_value;
+										c.Style.Alignment = row.m_cells[i].m_alignement;
+										c.Tag = row.m_cells[i].m_tag;
+										if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(System.Drawing.Color)) {
+											c.Style.BackColor = (System.Drawing.Color)row.m_cells[i].m_data;
 										}
 									}
 									// The old cell is removed before the new one is inserted at its index, so
 									// the old cell keeps a column index inside the row (Mono's setter inserts).
-									r.Cells.RemoveAt(iCI1);
-									r.Cells.Insert(iCI1, c);
+									r.Cells.RemoveAt(i);
+									r.Cells.Insert(i, c);
 									InvalidateCell(c);
-									c.ReadOnly = row.m_cells[iCI1].m_read_only;
-									c.ToolTipText = row.m_cells[iCI1].m_string_replace;
+									c.ReadOnly = row.m_cells[i].m_read_only;
+									c.ToolTipText = row.m_cells[i].m_string_replace;
 								}
 							}
 						} else {
 							// Positions past the current cell count are appended; a null entry
 							// here adds an empty cell, so the following cells keep their column.
-							if(row.m_cells[iCI1] == null) {
+							if(row.m_cells[i] == null) {
 								r.Cells.Add(new DataGridViewTextBoxCell());
 							} else {
 								DataGridViewCell c = null;
-								if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewButtonCell)) {
+								if(row.m_cells[i].m_cell_type == typeof(DataGridViewButtonCell)) {
 									c = new DataGridViewButtonCell();
-									c.Value = row.m_cells[iCI1].m_value;
-									c.Style.Alignment = row.m_cells[iCI1].m_alignement;
+									c.Value = row.m_cells[i].m_value;
+									c.Style.Alignment = row.m_cells[i].m_alignement;
 									c.Style.BackColor = DefaultBackColor;
-									c.Tag = row.m_cells[iCI1].m_tag;
-								} else if(row.m_cells[iCI1].m_cell_type == typeof(DataGridViewComboBoxCell)) {
+									c.Tag = row.m_cells[i].m_tag;
+								} else if(row.m_cells[i].m_cell_type == typeof(DataGridViewComboBoxCell)) {
 									DataGridViewComboBoxCell box = new DataGridViewComboBoxCell();
 									box.Value = null;
 									box.Items.Clear();
-									if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(List<object>) && (row.m_cells[iCI1].m_data as List<object>).Count > 0) {
+									if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(List<object>) && (row.m_cells[i].m_data as List<object>).Count > 0) {
 										int first_item = 0;
-										if((row.m_cells[iCI1].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
-											box.Style.BackColor = (System.Drawing.Color)((row.m_cells[iCI1].m_data as List<object>)[0]);
+										if((row.m_cells[i].m_data as List<object>)[0].GetType() == typeof(System.Drawing.Color)) {
+											box.Style.BackColor = (System.Drawing.Color)((row.m_cells[i].m_data as List<object>)[0]);
 											first_item = 1;
 										}
-										box.Items.AddRange((row.m_cells[iCI1].m_data as List<object>).GetRange(first_item, (row.m_cells[iCI1].m_data as List<object>).Count - first_item).ToArray());
+										box.Items.AddRange((row.m_cells[i].m_data as List<object>).GetRange(first_item, (row.m_cells[i].m_data as List<object>).Count - first_item).ToArray());
 									}
-									if(box.Items.Contains(row.m_cells[iCI1].m_value)) {
-										box.Value = row.m_cells[iCI1].m_value;
+									if(box.Items.Contains(row.m_cells[i].m_value)) {
+										box.Value = row.m_cells[i].m_value;
 									}
 									c = box;
-									c.Style.Alignment = row.m_cells[iCI1].m_alignement;
-									c.Tag = row.m_cells[iCI1].m_tag;
+									c.Style.Alignment = row.m_cells[i].m_alignement;
+									c.Tag = row.m_cells[i].m_tag;
 								} else {
 									c = new DataGridViewTextBoxCell();
-									c.Value = row.m_cells[iCI1].m_value;
-									c.Style.Alignment = row.m_cells[iCI1].m_alignement;
-									c.Tag = row.m_cells[iCI1].m_tag;
-									if(row.m_cells[iCI1].m_data != null && row.m_cells[iCI1].m_data.GetType() == typeof(System.Drawing.Color)) {
-										c.Style.BackColor = (System.Drawing.Color)row.m_cells[iCI1].m_data;
+									c.Value = row.m_cells[i].m_value;
+									c.Style.Alignment = row.m_cells[i].m_alignement;
+									c.Tag = row.m_cells[i].m_tag;
+									if(row.m_cells[i].m_data != null && row.m_cells[i].m_data.GetType() == typeof(System.Drawing.Color)) {
+										c.Style.BackColor = (System.Drawing.Color)row.m_cells[i].m_data;
 									}
 								}
 								r.Cells.Add(c);
-								c.ReadOnly = row.m_cells[iCI1].m_read_only;
-								c.ToolTipText = row.m_cells[iCI1].m_string_replace;
+								c.ReadOnly = row.m_cells[i].m_read_only;
+								c.ToolTipText = row.m_cells[i].m_string_replace;
 							}
 						}
 					}
@@ -442,15 +442,15 @@ namespace Config_Tool.Controls {
 					Rows.RemoveAt(Rows.Count - 1);
 				}
 				int existing_rows = Rows.Count;
-				for(int iCI1 = 0; iCI1 < rows.Length; iCI1++) {
-					if(iCI1 < Rows.Count) {
+				for(int i = 0; i < rows.Length; i++) {
+					if(i < Rows.Count) {
 						try {
 							// A failure while updating one row is swallowed, and the remaining
 							// rows are still processed.
-							ModifyRow(Rows[iCI1], rows[iCI1], false);
+							ModifyRow(Rows[i], rows[i], false);
 						} catch { }
 					} else {
-						AddRow(rows[iCI1], false);
+						AddRow(rows[i], false);
 					}
 				}
 				// Rows are resized only once, and only when this call added rows; updating
