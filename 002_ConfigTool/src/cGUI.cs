@@ -725,22 +725,22 @@ namespace Config_Tool
         private void MenuItem_Export_Click(object sender, EventArgs e)
         {
             // open file
-            SaveFileDialog test = new SaveFileDialog();
-            test.CheckPathExists = true;
-            test.DefaultExt = cApplicationHub.EXPORT_FILE_EXTENSION;
-            test.FileName = cApplicationHub.EXPORT_FILE;
-            test.InitialDirectory = cApplicationHub.EXPORT_PATH;
-            test.OverwritePrompt = true;
-            test.ValidateNames = true;
+            SaveFileDialog save_file_dialog = new SaveFileDialog();
+            save_file_dialog.CheckPathExists = true;
+            save_file_dialog.DefaultExt = cApplicationHub.EXPORT_FILE_EXTENSION;
+            save_file_dialog.FileName = cApplicationHub.EXPORT_FILE;
+            save_file_dialog.InitialDirectory = cApplicationHub.EXPORT_PATH;
+            save_file_dialog.OverwritePrompt = true;
+            save_file_dialog.ValidateNames = true;
 
             // The export is only written when the user confirms the dialog. Cancelling writes
             // nothing.
-            if (test.ShowDialog() == DialogResult.OK)
+            if (save_file_dialog.ShowDialog() == DialogResult.OK)
             {
                 // report
-                cTORRILOR.m_gateway.ExportGatewayInformations(test.FileName);
+                cTORRILOR.m_gateway.ExportGatewayInformations(save_file_dialog.FileName);
             }
-            test.Dispose();
+            save_file_dialog.Dispose();
         }
 
         private void MenuItem_Communication_Click(object sender, EventArgs e)
