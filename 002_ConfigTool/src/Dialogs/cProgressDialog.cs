@@ -130,14 +130,14 @@ namespace Config_Tool.Dialogs
         /// </summary>
         private void ProgressCallback(Object [] o)
         {
-            Boolean stop_l = false;
+            Boolean refresh_l = false;
 
             lock(m_progress_lock)
             {
                 if(this.DialogResult != System.Windows.Forms.DialogResult.Abort &&
                     this.DialogResult != System.Windows.Forms.DialogResult.OK)
                 {
-                    stop_l = true;
+                    refresh_l = true;
 
                     try
                     {
@@ -206,7 +206,7 @@ namespace Config_Tool.Dialogs
 
             // Forces an immediate UI refresh instead of waiting for the next tick; Invoke blocks
             // until the tick runs, so this call must not hold m_progress_lock.
-            if(stop_l == true && m_timer.Enabled == true && this.IsHandleCreated == true)
+            if(refresh_l == true && m_timer.Enabled == true && this.IsHandleCreated == true)
             {
                 // Only invoke if the handle has been created
 
