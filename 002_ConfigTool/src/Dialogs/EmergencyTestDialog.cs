@@ -300,8 +300,7 @@ namespace Config_Tool.Dialogs
             // appears.
             UpdateEmergencyTestResults();
             // This calls the inherited Form.ShowDialog, not this overload, so it does not recurse.
-            DialogResult result = this.ShowDialog();
-            return result;
+            return this.ShowDialog();
         }
 
         /// <summary>

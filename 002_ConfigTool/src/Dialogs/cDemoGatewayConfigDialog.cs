@@ -19,8 +19,7 @@ namespace Config_Tool.Dialogs
       //"mirror" information
       UpdateDemoInformation();
       //show dialog
-      DialogResult dialog_result = base.ShowDialog();
-      return dialog_result;
+      return base.ShowDialog();
     }
 
     private void OKButton_Click(object sender, EventArgs e)

@@ -42,11 +42,7 @@ namespace Config_Tool.Dialogs
 
             // Wait for dialog to close
 
-            System.Windows.Forms.DialogResult result = base.ShowDialog();
-
-            // Finished
-
-            return result;
+            return base.ShowDialog();
         }
         #endregion
 
