@@ -1827,7 +1827,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0x89 }, 0, null);
+                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SLAVE_CONFILICT }, 0, null);
                                 l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                 l_access.m_read_data = new byte[] { l_output_number, 0x00, 0x00, 0, 0, 0, 0, 0, 0 };
                                 m_gateway.UpdateGateway(l_access);
@@ -1861,7 +1861,7 @@ namespace TORRILOR
                                     if (HandleConnectionProgressAbort()) { return; }
 
                                     cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION,
-                                        new byte[] { l_output_number, 0x87, 0, l_group_number }, 0, null);
+                                        new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SLAVES_IN_GROUP, 0, l_group_number }, 0, null);
                                     l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                     if (cnt_group < 8)
                                     {
@@ -1970,7 +1970,7 @@ namespace TORRILOR
                                         if (HandleConnectionProgressAbort()) { return; }
 
                                         cTORRILORAccess l_access = new cTORRILORAccess(l_command,
-                                        new byte[] { l_output_number, 0x8B, 0, l_group_number }, 0, null);
+                                        new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_LEVEL, 0, l_group_number }, 0, null);
                                         l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                         l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_group_number << 4) & 0xF0)), 0x00, 0x32, 0x64, 0xC8, 0xFF, 0x00, 0x00, 0x00 };
                                         m_gateway.UpdateGateway(l_access);
@@ -1994,7 +1994,7 @@ namespace TORRILOR
                                         if (HandleConnectionProgressAbort()) { return; }
 
                                         cTORRILORAccess l_access = new cTORRILORAccess(l_command,
-                                        new byte[] { l_output_number, 0x8D, 0, l_group_number }, 0, null);
+                                        new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_STATUS, 0, l_group_number }, 0, null);
                                         l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                         l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_group_number << 4) & 0xF0)), 0x10, 0x20, 0x02, 0x08, 0x00, 0x00, 0x00, 0x00 };
                                         m_gateway.UpdateGateway(l_access);
@@ -2018,7 +2018,7 @@ namespace TORRILOR
                                         if (HandleConnectionProgressAbort()) { return; }
 
                                         cTORRILORAccess l_access = new cTORRILORAccess(l_command,
-                                        new byte[] { l_output_number, 0x8C, 0, l_group_number }, 0, null);
+                                        new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_CONFIG, 0, l_group_number }, 0, null);
                                         l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                         l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_group_number << 4) & 0xF0)), 0x00, 0x01, 0x03, 0x04, 0x00, 0x01, 0x03, 0x04 };
                                         m_gateway.UpdateGateway(l_access);
@@ -2062,7 +2062,7 @@ namespace TORRILOR
                                     if (HandleConnectionProgressAbort()) { return; }
 
                                     cTORRILORAccess l_access = new cTORRILORAccess(l_command,
-                                    new byte[] { l_output_number, 0x8E, 0, l_regler_number }, 0, null);
+                                    new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_REGLER_STATUS, 0, l_regler_number }, 0, null);
                                     l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                     l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_regler_number << 4) & 0xF0)), (byte)l_random.Next(0xFF), (byte)l_random.Next(0xFF), (byte)l_random.Next(0xFF), (byte)l_random.Next(0xFF), (byte)l_random.Next(0xFF), (byte)l_random.Next(0xFF), (byte)l_random.Next(0xFF), 0 };
                                     m_gateway.UpdateGateway(l_access);
@@ -2108,7 +2108,7 @@ namespace TORRILOR
                                         if (HandleConnectionProgressAbort()) { return; }
 
                                         cTORRILORAccess l_access = new cTORRILORAccess(l_command,
-                                        new byte[] { l_output_number, 0x8F, 0, l_sensor_number }, 0, null);
+                                        new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_VALUES, 0, l_sensor_number }, 0, null);
                                         l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                         l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_sensor_number << 4) & 0xF0)), 0x00, 0x32, 0x64, 0xC8, 0xFF, 0x00, 0x00, 0x00 };
                                         m_gateway.UpdateGateway(l_access);
@@ -2132,7 +2132,7 @@ namespace TORRILOR
                                         if (HandleConnectionProgressAbort()) { return; }
 
                                         cTORRILORAccess l_access = new cTORRILORAccess(l_command,
-                                        new byte[] { l_output_number, 0x90, 0, l_sensor_number }, 0, null);
+                                        new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_STATUS, 0, l_sensor_number }, 0, null);
                                         l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                         l_access.m_read_data = new byte[] { (byte)((l_output_number & 0x0F) | ((l_sensor_number << 4) & 0xF0)), 0x05, 0x09, 0x0E, 0x12, 0x14, 0x18, 0x1C, 0x20 };
                                         m_gateway.UpdateGateway(l_access);
@@ -2160,7 +2160,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdc }, 0, null);
+                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABLE }, 0, null);
                                 l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                 l_access.m_read_data = new byte[] { l_output_number, 0xCD, (byte)l_random.Next(0xFF), 0, 0, 0, 0, 0, 0 };
                                 m_gateway.UpdateGateway(l_access);
@@ -2186,7 +2186,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xe2 }, 0, null);
+                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CONVERTER_MONITORED }, 0, null);
                                 l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                 l_access.m_read_data = new byte[] { l_output_number, 0x04, (byte)(l_random.Next(0xFF) & 0xF0), 0, 0, 0, 0, 0, 0 };
                                 m_gateway.UpdateGateway(l_access);
@@ -2215,7 +2215,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdd, l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_LEVEL, l_emg_number }, 0, null);
                                     l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                     l_access.m_read_data = new byte[] { l_output_number, l_emg_number, (byte)l_random.Next(0xFF), 0x32, 0x64, 0xC8, 0, 0, 0 };
                                     m_gateway.UpdateGateway(l_access);
@@ -2236,7 +2236,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xde, l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABILITIES, l_emg_number }, 0, null);
                                     l_access.m_access_state = cTORRILORAccess.eAccessState.FINISHED_OK;
                                     l_access.m_read_data = new byte[] { l_output_number, l_emg_number, (byte)l_random.Next(0xFF), 0x32, 0x64, 0xC8, 0, 0, 0 };
                                     m_gateway.UpdateGateway(l_access);
@@ -2931,7 +2931,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0x89 }, 0, null);
+                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SLAVE_CONFILICT }, 0, null);
                                 l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                 m_gateway.UpdateGateway(l_access);
 
@@ -2959,7 +2959,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0x87, 0, l_group_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SLAVES_IN_GROUP, 0, l_group_number }, 0, null);
                                     l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                     m_gateway.UpdateGateway(l_access);
 
@@ -3109,7 +3109,7 @@ namespace TORRILOR
                                         if (HandleConnectionProgressAbort()) { return; }
                                         // Unlike the demo path, the real request has no 0 byte
                                         // before the group number.
-                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, 0x8B, l_group_number }, 0, null);
+                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_LEVEL, l_group_number }, 0, null);
                                         l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                         m_gateway.UpdateGateway(l_access);
 
@@ -3127,7 +3127,7 @@ namespace TORRILOR
                                     {
                                         //
                                         if (HandleConnectionProgressAbort()) { return; }
-                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, 0x8D, l_group_number }, 0, null);
+                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_STATUS, l_group_number }, 0, null);
                                         l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                         m_gateway.UpdateGateway(l_access);
 
@@ -3145,7 +3145,7 @@ namespace TORRILOR
                                     {
                                         //
                                         if (HandleConnectionProgressAbort()) { return; }
-                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, 0x8C, l_group_number }, 0, null);
+                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_KNX_GROUP_CONFIG, l_group_number }, 0, null);
                                         l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                         m_gateway.UpdateGateway(l_access);
 
@@ -3183,7 +3183,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, 0x8E, l_regler_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_REGLER_STATUS, l_regler_number }, 0, null);
                                     l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                     m_gateway.UpdateGateway(l_access);
 
@@ -3223,7 +3223,7 @@ namespace TORRILOR
                                     {
                                         //
                                         if (HandleConnectionProgressAbort()) { return; }
-                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, 0x8F, l_sensor_number }, 0, null);
+                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_VALUES, l_sensor_number }, 0, null);
                                         l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                         m_gateway.UpdateGateway(l_access);
 
@@ -3241,7 +3241,7 @@ namespace TORRILOR
                                     {
                                         //
                                         if (HandleConnectionProgressAbort()) { return; }
-                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, 0x90, l_sensor_number }, 0, null);
+                                        cTORRILORAccess l_access = new cTORRILORAccess(l_command, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_SENSOR_STATUS, l_sensor_number }, 0, null);
                                         l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                         m_gateway.UpdateGateway(l_access);
 
@@ -3265,7 +3265,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdc }, 0, null);
+                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABLE }, 0, null);
                                 l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                 m_gateway.UpdateGateway(l_access);
 
@@ -3287,7 +3287,7 @@ namespace TORRILOR
                             {
                                 //
                                 if (HandleConnectionProgressAbort()) { return; }
-                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xe2 }, 0, null);
+                                cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CONVERTER_MONITORED }, 0, null);
                                 l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                 m_gateway.UpdateGateway(l_access);
 
@@ -3312,7 +3312,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xdd, l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_LEVEL, l_emg_number }, 0, null);
                                     l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                     m_gateway.UpdateGateway(l_access);
 
@@ -3329,7 +3329,7 @@ namespace TORRILOR
                                 {
                                     //
                                     if (HandleConnectionProgressAbort()) { return; }
-                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, 0xde, l_emg_number }, 0, null);
+                                    cTORRILORAccess l_access = new cTORRILORAccess(cTORRILORAccess.eCommand.REQUEST_INFORMATION, new byte[] { l_output_number, (byte)cTORRILORAccess.eInformationRequest.REQUEST_EMERGENCY_CAPABILITIES, l_emg_number }, 0, null);
                                     l_connection_progress_info_ok &= TORRILORAccessProperty(l_access);
                                     m_gateway.UpdateGateway(l_access);
 
